@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Marker component used to tag the landscape image.
+/// </summary>
+public class LandscapeRawImage : MonoBehaviour
+{
+
+	public LandscapeRawImage()
+	{
+	}
+
+	// Use this for initialization
+	void Start()
+	{
+
+	}
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
