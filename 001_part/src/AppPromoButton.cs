@@ -378,10 +378,8 @@ public class AppPromoButton : MonoBehaviour
             }
             if (splittedAppIDsArray.Length > 0)
             {
-                // Random.Range with ints excludes the upper bound, so with n ids the pick is from
-                // 0..n-2 and the last id is never chosen while n > 1. With one id, Range(0, 0)
-                // returns 0.
-                var index = UnityEngine.Random.Range(0, splittedAppIDsArray.Length - 1);
+                // Random.Range with ints excludes the upper bound, so the pick is from every id.
+                var index = UnityEngine.Random.Range(0, splittedAppIDsArray.Length);
                 ClickedAppID = splittedAppIDsArray[index];
                 // The chosen id is removed so buttons that call later pick a different game. The
                 // last remaining id is kept, so the array never becomes empty once it has entries.

@@ -37,6 +37,8 @@ public class AppPromoCanvas : MonoBehaviour {
     
 
     public static void HideAdStatic() {
+        if (instance)
+            instance.HideAd();
     }
 
     public void HideAd() {

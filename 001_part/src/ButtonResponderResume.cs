@@ -42,7 +42,7 @@ public class ButtonResponderResume : ButtonListener {
 			if(AdsRemover.agent != null){
 				AdsRemover.agent.hideRemoveAdsButton();
 			}
-						if(iTween.Count(gameObject) > 0){
+						if(iTween.Count() > 0){
 			iTween.Resume();
 			}
 		}

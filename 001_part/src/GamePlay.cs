@@ -11,6 +11,7 @@ public class GamePlay : MonoBehaviour {
 	public bool isRemote;
 
 	public enum CONTROLS_TYPE {Touch, Tilt};
+	public enum LEVEL_TYPE {COUNTDOWN, TIME_TRIAL_COUNTUP, POINT};
 	public CONTROLS_TYPE control_type = CONTROLS_TYPE.Tilt;
 
 	public bool animateCamera = true;

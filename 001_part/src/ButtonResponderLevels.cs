@@ -1,0 +1,82 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// A level button on the LevelSelection strip; LevelsManager makes one per level from
+/// levelButtonPrefab and sets buttonNumber (the level) and the map icon. A level is open once its
+/// rank key for the current game type is non-zero; level 1 is always open.
+/// </summary>
+public class ButtonResponderLevels : ButtonListener {
+
+	public int buttonNumber;
+	public RawImage mapIcon;
+	public Button watchVideoButton;
+
+	bool isLocked;
+	int scrollFlag;
+
+	public override void OnStart () {
+		isLocked = buttonNumber != 1 && PlayerPrefs.GetInt (rankKey () + buttonNumber) == 0;
+		// The level unlocked by the last race stays locked until the strip has scrolled to it and
+		// LevelsManager.unlockFreshLevel opens it.
+		if (buttonNumber == PlayerPrefs.GetInt ("freshLevelUnlocked")) {
+			isLocked = true;
+			LevelsManager.agent.animationFlag = 1;
+			scrollFlag = 1;
+		}
+		if (isLocked) {
+			mapIcon.texture = LevelsManager.agent.lockTexture;
+		}
+		// A locked level offers a rewarded video only when one is loaded.
+		watchVideoButton.gameObject.SetActive (isLocked && CSJSDelegate.RewardVideoHandler_Instance != 0 && CSJSDelegate.rewardBasedVideoIsLoaded);
+	}
+
+	public override void OnUpdate () {
+		// The scroll waits for the first Update, when LevelsManager has made its tween object.
+		if (scrollFlag == 1) {
+			scrollFlag = 0;
+			LevelsManager.agent.scrollToNextLevel ();
+		}
+	}
+
+	public override void OnButtonClicked () {
+		respondToButtonClick ();
+	}
+
+	void respondToButtonClick () {
+		if (LevelsManager.agent.animationFlag == 1 || JCBridge.purchaseFlag == 1) {
+			return;
+		}
+		if (SoundBase.Instance != null) {
+			SoundBase.Instance.GetComponent<AudioSource> ().PlayOneShot (SoundBase.Instance.click);
+		}
+		if (isLocked) {
+			LevelsManager.agent.popUpLabel (rectTransform.position);
+			return;
+		}
+		PlayerPrefs.SetInt ("selectedLevel", buttonNumber);
+		LevelsManager.agent.loading ();
+		SceneManager.LoadScene ("GamePlay");
+	}
+
+	/// <summary>
+	/// Opens the freshly unlocked level at the end of the scroll (LevelsManager then puts its map
+	/// back on the icon) and lets the strip take input again.
+	/// </summary>
+	public void unlockLevel () {
+		isLocked = false;
+		LevelsManager.agent.animationFlag = 0;
+	}
+
+	string rankKey () {
+		if (PlayerPrefs.GetInt ("gameType") == 2) {
+			return "CheckpointLevelRank";
+		} else if (PlayerPrefs.GetInt ("gameType") == 3) {
+			return "HPLevelRank";
+		} else if (PlayerPrefs.GetInt ("gameType") == 4) {
+			return "SCLevelRank";
+		}
+		return "LevelRank";
+	}
+}

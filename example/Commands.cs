@@ -1,0 +1,307 @@
+// The start's typed commands (GAPS.md §5): each one drives the frame loop and answers with what changed.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+	public static class Commands
+	{
+		/// <summary>Frames run after a click or key so its effects (and a scene load) show.</summary>
+		const int SettleFrames = 5;
+
+		static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+		/// <summary>Runs one typed command and returns the text to print.</summary>
+		public static string Run(string line)
+		{
+			string[] parts = line.Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0)
+				return "";
+			string cmd = parts[0].ToLowerInvariant();
+			string rest = parts.Length > 1 ? parts[1].Trim() : "";
+			try
+			{
+				switch (cmd)
+				{
+				case "click": return Changes(() => Click(rest));
+				case "hold": return Changes(() => Hold(rest));
+				case "release": return Changes(Release);
+				case "drag": return Changes(() => Drag(rest));
+				case "key": return Changes(() => Key(rest));
+				case "tilt": return Changes(() => Tilt(rest));
+				case "wait": return Changes(() => { Engine.RunSeconds(Num(rest)); return null; });
+				case "show": return Show(rest);
+				case "screen": return ScreenTexts();
+				case "prefs": return Prefs();
+				case "quit": return "";
+				default: return "unknown command: " + cmd + " (click, hold, release, drag, key, tilt, wait, show, screen, prefs, quit)";
+				}
+			}
+			catch (FormatException e)
+			{
+				return "bad argument: " + e.Message;
+			}
+		}
+
+		/// <summary>Runs frames until the named scene is loaded (at most a few frames), then one more so its Starts have run.</summary>
+		public static void FrameUntilLoaded(string scene)
+		{
+			for (int i = 0; i < 10; i++)
+			{
+				Engine.Frame();
+				if (Application.loadedLevelName == scene)
+				{
+					Engine.Frame();
+					break;
+				}
+			}
+		}
+
+		// ---- commands ----
+
+		static string Click(string name)
+		{
+			GameObject go = Find(name, true);
+			if (go == null)
+				return "no active object named " + name;
+			Button button = go.GetComponent<Button>();
+			if (button != null)
+			{
+				if (!button.interactable)
+					return name + " is not interactable";
+				button.onClick.Invoke();
+				Engine.Run(SettleFrames);
+				return "clicked button " + name;
+			}
+			if (go.GetComponent<ButtonListener>() != null)
+			{
+				Input.mousePosition = Centre(go);
+				Input.SetMouseButton(0, true);
+				Engine.Frame();
+				Input.SetMouseButton(0, false);
+				Engine.Frame();
+				Engine.Run(SettleFrames);
+				return "pressed " + name + " at " + Xy(Input.mousePosition);
+			}
+			go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+			Engine.Run(SettleFrames);
+			return "clicked " + name;
+		}
+
+		static string Hold(string name)
+		{
+			GameObject go = Find(name, true);
+			if (go == null)
+				return "no active object named " + name;
+			Input.mousePosition = Centre(go);
+			Input.SetMouseButton(0, true);
+			Engine.Frame();
+			return "holding " + name + " at " + Xy(Input.mousePosition);
+		}
+
+		static string Release()
+		{
+			Input.SetMouseButton(0, false);
+			Engine.Frame();
+			Engine.Run(SettleFrames);
+			return "released at " + Xy(Input.mousePosition);
+		}
+
+		/// <summary>Moves the mouse by DX DY in steps of at most 20 pixels, one frame each.</summary>
+		static string Drag(string args)
+		{
+			string[] a = Args(args, 2);
+			float dx = Num(a[0]), dy = Num(a[1]);
+			int steps = Math.Max(1, (int)Math.Ceiling(Math.Max(Math.Abs(dx), Math.Abs(dy)) / 20f));
+			for (int i = 0; i < steps; i++)
+			{
+				Input.mousePosition = Input.mousePosition + new Vector3(dx / steps, dy / steps, 0);
+				Engine.Frame();
+			}
+			return "mouse at " + Xy(Input.mousePosition);
+		}
+
+		static string Key(string args)
+		{
+			string[] a = Args(args, 2);
+			float value = Num(a[1]);
+			if (a[0] == "Horizontal" || a[0] == "Vertical")
+				Input.SetAxis(a[0], value);
+			else
+				Input.SetButton(a[0], value != 0);
+			Engine.Frame();
+			return a[0] + " = " + value.ToString(Inv);
+		}
+
+		static string Tilt(string args)
+		{
+			Vector3 acc = Input.acceleration;
+			Input.acceleration = new Vector3(Num(args), acc.y, acc.z);
+			Engine.Frame();
+			return "tilt " + Input.acceleration.x.ToString(Inv);
+		}
+
+		static string Show(string name)
+		{
+			GameObject go = Find(name, true) ?? Find(name, false);
+			if (go == null)
+				return "no object named " + name;
+			StringBuilder sb = new StringBuilder();
+			sb.Append(go.name).Append(go.activeInHierarchy ? " active" : " inactive");
+			Text text = go.GetComponent<Text>();
+			if (text != null)
+				sb.Append(" text=\"").Append(text.text).Append('"');
+			Graphic graphic = go.GetComponent<Graphic>();
+			if (graphic != null)
+				sb.Append(" colour=").Append(Rgba(graphic.color)).Append(graphic.enabled ? "" : " (hidden)");
+			Image image = go.GetComponent<Image>();
+			if (image != null)
+				sb.Append(" fill=").Append(image.fillAmount.ToString("0.###", Inv));
+			RawImage raw = go.GetComponent<RawImage>();
+			if (raw != null && raw.texture != null)
+				sb.Append(" texture=").Append(raw.texture.name);
+			AudioSource audio = go.GetComponent<AudioSource>();
+			if (audio != null)
+				sb.Append(" sound=").Append(audio.clip != null ? audio.clip.name : "none").Append(audio.isPlaying ? " playing" : " stopped")
+					.Append(audio.mute ? " muted" : "");
+			Button button = go.GetComponent<Button>();
+			if (button != null)
+				sb.Append(button.interactable ? " interactable" : " not-interactable");
+			Vector3 p = go.transform.position;
+			sb.Append(" position=(").Append(p.x.ToString("0.#", Inv)).Append(", ").Append(p.y.ToString("0.#", Inv))
+				.Append(", ").Append(p.z.ToString("0.#", Inv)).Append(')');
+			return sb.ToString();
+		}
+
+		static string ScreenTexts()
+		{
+			StringBuilder sb = new StringBuilder("scene " + Application.loadedLevelName);
+			foreach (KeyValuePair<string, string> t in Texts())
+				sb.Append('\n').Append("  ").Append(Leaf(t.Key)).Append(": ").Append(t.Value);
+			return sb.ToString();
+		}
+
+		static string Prefs()
+		{
+			StringBuilder sb = new StringBuilder("prefs");
+			foreach (KeyValuePair<string, object> pref in PlayerPrefs.All())
+				sb.Append('\n').Append("  ").Append(pref.Key).Append(" = ").Append(Convert.ToString(pref.Value, Inv));
+			return sb.ToString();
+		}
+
+		// ---- helpers ----
+
+		/// <summary>Runs the action, then reports the scene change and the Text changes it made.</summary>
+		static string Changes(Func<string> action)
+		{
+			string scene = Application.loadedLevelName;
+			int loads = Scenes.Loads;
+			Dictionary<string, string> before = Texts();
+			string said = action();
+			StringBuilder sb = new StringBuilder(said ?? "ran to frame " + Engine.frameCount);
+			if (Application.loadedLevelName != scene)
+				sb.Append("\nscene ").Append(scene).Append(" -> ").Append(Application.loadedLevelName);
+			else if (Scenes.Loads != loads)
+				sb.Append("\nscene ").Append(scene).Append(" reloaded");
+			Dictionary<string, string> after = Texts();
+			foreach (KeyValuePair<string, string> t in after)
+			{
+				string old;
+				if (!before.TryGetValue(t.Key, out old))
+					sb.Append("\n  + ").Append(Leaf(t.Key)).Append(": ").Append(t.Value);
+				else if (old != t.Value)
+					sb.Append("\n  ~ ").Append(Leaf(t.Key)).Append(": ").Append(old).Append(" -> ").Append(t.Value);
+			}
+			foreach (KeyValuePair<string, string> t in before)
+				if (!after.ContainsKey(t.Key))
+					sb.Append("\n  - ").Append(Leaf(t.Key)).Append(": ").Append(t.Value);
+			return sb.ToString();
+		}
+
+		/// <summary>Every Text of an active object, keyed by its path (made unique), in creation order.</summary>
+		static Dictionary<string, string> Texts()
+		{
+			Dictionary<string, string> texts = new Dictionary<string, string>();
+			foreach (GameObject go in Engine.AllGameObjects())
+			{
+				if (go == null || !go.activeInHierarchy)
+					continue;
+				Text text = go.GetComponent<Text>();
+				if (text == null)
+					continue;
+				string path = Path(go.transform);
+				string key = path;
+				for (int n = 2; texts.ContainsKey(key); n++)
+					key = path + "#" + n;
+				texts[key] = text.text;
+			}
+			return texts;
+		}
+
+		static string Path(Transform t)
+		{
+			return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+		}
+
+		static string Leaf(string path)
+		{
+			int slash = path.LastIndexOf('/');
+			return slash < 0 ? path : path.Substring(slash + 1);
+		}
+
+		/// <summary>First object named NAME (exact, then ignoring case); active ones only if asked, an interactable Button first.</summary>
+		static GameObject Find(string name, bool activeOnly)
+		{
+			List<GameObject> matches = new List<GameObject>();
+			foreach (GameObject go in Engine.AllGameObjects())
+				if (go != null && (!activeOnly || go.activeInHierarchy) && go.name == name)
+					matches.Add(go);
+			if (matches.Count == 0)
+				foreach (GameObject go in Engine.AllGameObjects())
+					if (go != null && (!activeOnly || go.activeInHierarchy) && string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase))
+						matches.Add(go);
+			foreach (GameObject go in matches)
+			{
+				Button b = go.GetComponent<Button>();
+				if (b != null && b.interactable)
+					return go;
+			}
+			return matches.Count > 0 ? matches[0] : null;
+		}
+
+		/// <summary>Screen point at the centre of a ButtonListener's rect (it centres its rect on the world position).</summary>
+		static Vector3 Centre(GameObject go)
+		{
+			Vector3 p = go.transform.position;
+			return new Vector3(p.x, p.y, 0);
+		}
+
+		static string[] Args(string s, int count)
+		{
+			string[] a = s.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (a.Length < count)
+				throw new FormatException("expected " + count + " arguments");
+			return a;
+		}
+
+		static float Num(string s)
+		{
+			return float.Parse(s.Trim(), NumberStyles.Float, Inv);
+		}
+
+		static string Xy(Vector3 p)
+		{
+			return "(" + p.x.ToString("0.#", Inv) + ", " + p.y.ToString("0.#", Inv) + ")";
+		}
+
+		static string Rgba(Color c)
+		{
+			return "(" + c.r.ToString("0.##", Inv) + ", " + c.g.ToString("0.##", Inv) + ", " + c.b.ToString("0.##", Inv) + ", " + c.a.ToString("0.##", Inv) + ")";
+		}
+	}
+}

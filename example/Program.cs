@@ -1,0 +1,36 @@
+// The start: a console program that does Unity's part (loads scenes, runs frames, executes typed commands).
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Example
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			string url = PromoServer.Start();
+			Environment.SetEnvironmentVariable("WWW_HOST", url);
+			Scenes.Register();
+			SceneManager.LoadScene(0);
+			Commands.FrameUntilLoaded("MainMenu");
+			if (args.Length > 0)
+			{
+				Application.LoadLevel(args[0]);
+				Commands.FrameUntilLoaded(args[0]);
+			}
+			Console.WriteLine("scene " + Application.loadedLevelName + " (type commands; quit ends)");
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line.Length == 0)
+					continue;
+				if (line == "quit")
+					break;
+				Console.WriteLine(Commands.Run(line));
+			}
+			return 0;
+		}
+	}
+}
