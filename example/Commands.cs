@@ -93,6 +93,9 @@ namespace Example
 			return "clicked " + name;
 		}
 
+		/// <summary>The GUITexture or collider object that the held mouse went down on.</summary>
+		static GameObject held;
+
 		static string Hold(string name)
 		{
 			GameObject go = Find(name, true);
@@ -100,6 +103,10 @@ namespace Example
 				return "no active object named " + name;
 			Input.mousePosition = Centre(go);
 			Input.SetMouseButton(0, true);
+			// A GUITexture or collider object gets the mouse messages, as Unity sends them.
+			held = go.GetComponent<ButtonListener>() == null ? go : null;
+			if (held != null)
+				held.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
 			Engine.Frame();
 			return "holding " + name + " at " + Xy(Input.mousePosition);
 		}
@@ -107,6 +114,9 @@ namespace Example
 		static string Release()
 		{
 			Input.SetMouseButton(0, false);
+			if (held)
+				held.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+			held = null;
 			Engine.Frame();
 			Engine.Run(SettleFrames);
 			return "released at " + Xy(Input.mousePosition);
@@ -121,6 +131,8 @@ namespace Example
 			for (int i = 0; i < steps; i++)
 			{
 				Input.mousePosition = Input.mousePosition + new Vector3(dx / steps, dy / steps, 0);
+				if (held)
+					held.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
 				Engine.Frame();
 			}
 			return "mouse at " + Xy(Input.mousePosition);
@@ -175,6 +187,7 @@ namespace Example
 			Vector3 p = go.transform.position;
 			sb.Append(" position=(").Append(p.x.ToString("0.#", Inv)).Append(", ").Append(p.y.ToString("0.#", Inv))
 				.Append(", ").Append(p.z.ToString("0.#", Inv)).Append(')');
+			sb.Append(" rotation=").Append(go.transform.eulerAngles.y.ToString("0.#", Inv));
 			return sb.ToString();
 		}
 

@@ -126,12 +126,9 @@ namespace Example
 			game.rankDot = Box("RankDot", p, 0, 0, 12, 12).AddComponent<Image>();
 			GameObject maps = Box("Maps", h, -470, 0, 20, 300);
 			MapSelecter mapSelecter = maps.AddComponent<MapSelecter>();
-			Transform[] coinSets = {
-				PickUps("CoinRow", p, "Coin", "Coin", "Coin", "Coin", "Coin"),
-				PickUps("FuelRow", p, "Fuel", "Coin", "Coin", "Coin", "Coin"),
-				PickUps("NitroRow", p, "Nitro", "Coin", "Coin", "Coin", "Coin"),
-				PickUps("FuelNitroRow", p, "Fuel", "Nitro", "Coin", "Coin", "Coin")
-			};
+			// Pickup rows (coins, fuel cans, nitro) that GamePlay spreads evenly along the lap.
+			Transform coins = PickUps("CoinRow", p, "Coin", "Coin", "Coin", "Coin", "Coin");
+			Transform[] coinSets = { coins, PickUps("FuelRow", p, "Fuel", "Fuel"), coins, PickUps("NitroRow", p, "Nitro"), coins };
 			mapSelecter.maps = new Transform[Levels];
 			for (int level = 1; level <= Levels; level++)
 				mapSelecter.maps[level - 1] = Map(level, maps.transform, coinSets);
@@ -213,7 +210,7 @@ namespace Example
 			Transform nitroEffect, Transform dashEffect, Transform crashEffect, Material blackMaterial)
 		{
 			GameObject car = Kit.Obj(name, prefabs);
-			Trigger(car, new Vector3(0, 0.6f, 0), new Vector3(1.8f, 1.2f, 4));
+			Trigger(car, new Vector3(0, 0.6f, 0), new Vector3(1.4f, 1.2f, 4));
 			Transform inner = Kit.Obj("InnerCar", car.transform).transform;
 			Material paint = Mat(name + "Paint", cop ? Color.white : Paints[(number - 1) % Paints.Length]);
 			MeshRenderer body = Solid("Body", inner, new Vector3(0, 0.6f, 0), paint);
@@ -265,7 +262,7 @@ namespace Example
 		static Transform OpponentCar(string name, Transform prefabs, Transform dashEffect, Transform crashEffect, Material blackMaterial)
 		{
 			GameObject car = Kit.Obj(name, prefabs);
-			Trigger(car, new Vector3(0, 0.6f, 0), new Vector3(1.8f, 1.2f, 4));
+			Trigger(car, new Vector3(0, 0.6f, 0), new Vector3(1.4f, 1.2f, 4));
 			Transform center = Kit.Obj("Center", car.transform).transform;
 			Material paint = Mat(name + "Paint", Color.white);
 			MeshRenderer body = Solid("Body", center, new Vector3(0, 0.6f, 0), paint);
@@ -317,7 +314,7 @@ namespace Example
 			return label.transform;
 		}
 
-		/// <summary>A row of pickups along the road's centre (tags Coin, Fuel, Nitro); Fuel/Nitro lead so modes 3/4 can drop them.</summary>
+		/// <summary>A row of pickups along the road's centre, each tagged Coin, Fuel or Nitro (only rows of coins count towards the coin total).</summary>
 		static Transform PickUps(string name, Transform prefabs, params string[] tags)
 		{
 			GameObject row = Kit.Obj(name, prefabs);
@@ -338,25 +335,27 @@ namespace Example
 			GameObject map = Box("Map" + level, parent, 0, 0, 20, 300);
 			map.AddComponent<RawImage>().texture = Kit.Tex("trackMap" + level);
 			MapManager manager = map.AddComponent<MapManager>();
-			manager.trackLength = 1800 + 200 * level;
-			manager.levelPlayerSpeed = 27 + level;
+			// A whole number of road cycles (4 pieces of 100), from 2000 on levels 1-2 up to 3200 on levels 7-8.
+			manager.trackLength = 2000 + 400 * ((level - 1) / 2);
+			manager.levelPlayerSpeed = 24 + level;
 			manager.coinSets = coinSets;
 			manager.smashColor = 1 + (level - 1) % PaintNames.Length;
 			manager.smashCount = 3 + level / 2;
-			// Four pairs of short bends, one way then the other, between the pickup rows (which sit at fifths of the lap).
-			float[] pairs = { 0.08f, 0.28f, 0.48f, 0.68f };
-			manager.bendStartDistances = new float[pairs.Length * 2];
-			manager.bendEndDistances = new float[pairs.Length * 2];
-			manager.bendAngles = new float[pairs.Length * 2];
-			for (int i = 0; i < pairs.Length; i++)
+			// A pair of short bends (one way, then back) midway between each two pickup rows, which sit at
+			// sixths of the lap; bends repeat every lap.
+			int pairs = coinSets.Length;
+			manager.bendStartDistances = new float[pairs * 2];
+			manager.bendEndDistances = new float[pairs * 2];
+			manager.bendAngles = new float[pairs * 2];
+			for (int i = 0; i < pairs; i++)
 			{
-				float start = Mathf.Round(pairs[i] * manager.trackLength);
+				float start = Mathf.Round((i + 0.5f) * manager.trackLength / (pairs + 1)) - 65;
 				float angle = (i + level) % 2 == 0 ? -40 : 40;
 				manager.bendStartDistances[2 * i] = start;
-				manager.bendEndDistances[2 * i] = start + 60;
+				manager.bendEndDistances[2 * i] = start + 50;
 				manager.bendAngles[2 * i] = angle;
-				manager.bendStartDistances[2 * i + 1] = start + 90;
-				manager.bendEndDistances[2 * i + 1] = start + 150;
+				manager.bendStartDistances[2 * i + 1] = start + 80;
+				manager.bendEndDistances[2 * i + 1] = start + 130;
 				manager.bendAngles[2 * i + 1] = -angle;
 			}
 			map.SetActive(false);

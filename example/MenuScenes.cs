@@ -172,6 +172,9 @@ namespace Example
 
 		public static void BuildLevelSelection()
 		{
+			// Started straight away (no mode chosen yet, as when played from the editor): Rally.
+			if (PlayerPrefs.GetInt("gameType") == 0)
+				PlayerPrefs.SetInt("gameType", 1);
 			GameObject canvas = Canvas("LevelCanvas");
 			Transform root = canvas.transform;
 			GameObject prefabs = Holder("Prefabs", root);

@@ -17,6 +17,9 @@ public class JCBridge : MonoBehaviour
 
     // True from handing a request to the store until the purchase is over (purchaseFlag 0).
     private bool requestHanded;
+    // The store's answer lands a second after the request, as the phone's purchase dialog takes a while.
+    private int answer;
+    private float answerTime;
 
     private void Awake()
     {
@@ -38,12 +41,20 @@ public class JCBridge : MonoBehaviour
             requestHanded = true;
             int request = inAppRequest;
             inAppRequest = 0;
-            inAppResponse = PhoneStore.Purchase(request);
-            print("inApp request " + request + ": response " + inAppResponse);
+            answer = PhoneStore.Purchase(request);
+            answerTime = Time.time + 1f;
+            print("inApp request " + request);
+        }
+        else if (answer != 0 && Time.time >= answerTime)
+        {
+            inAppResponse = answer;
+            answer = 0;
+            print("inApp response " + inAppResponse);
         }
         if (purchaseFlag == 0)
         {
             requestHanded = false;
+            answer = 0;
         }
     }
 

@@ -47,25 +47,19 @@ namespace UnityEngine
 						Call(b, "Start");
 					}
 			}
-			var sw = System.Diagnostics.Stopwatch.StartNew();
 			Behaviour[] all = behaviours.ToArray();
 			foreach (Behaviour b in all)
 				if (b.started && b.isActiveAndEnabled) Call(b, "Update");
 			foreach (Behaviour b in all)
 				if (b.started && b.isActiveAndEnabled) Call(b, "LateUpdate");
-			T[0] += sw.Elapsed.TotalMilliseconds; sw.Restart();
 			foreach (Coroutine c in coroutines.ToArray())
 				c.Resume();
 			RunInvokes();
-			T[1] += sw.Elapsed.TotalMilliseconds; sw.Restart();
 			Physics.CheckTriggers();
-			T[2] += sw.Elapsed.TotalMilliseconds; sw.Restart();
 			RunDestroys();
 			SceneManager.RunPendingLoad();
 			behaviours.RemoveAll(b => b.destroyed);
-			T[3] += sw.Elapsed.TotalMilliseconds;
 		}
-		public static double[] T = new double[4];
 
 		static void RunInvokes()
 		{
@@ -201,11 +195,11 @@ namespace UnityEngine
 		}
 
 		// A lifecycle message (no argument).
+		static readonly Dictionary<(Type, string), MethodInfo> callCache = new Dictionary<(Type, string), MethodInfo>();
 		internal static void Call(Behaviour b, string name)
 		{
-			MethodInfo m = null;
-			foreach (MethodInfo c in Methods(b.GetType(), name))
-				if (c.GetParameters().Length == 0) { m = c; break; }
+			if (!callCache.TryGetValue((b.GetType(), name), out MethodInfo m))
+				callCache[(b.GetType(), name)] = m = Methods(b.GetType(), name).FirstOrDefault(c => c.GetParameters().Length == 0);
 			if (m != null) Invoke(b, m, null);
 		}
 

@@ -90,6 +90,7 @@ namespace UnityEngine
 				MakeRectTransform();
 			if (type == typeof(RectTransform)) return tr;
 			Component c = (Component)Activator.CreateInstance(type, true);
+			FillSerializedDefaults(c);
 			c.Attach(this);
 			components.Add(c);
 			if (c is Behaviour b) Engine.behaviours.Add(b);

@@ -121,6 +121,9 @@ namespace UnityEngine
 				return map.TryGetValue(v, out object mapped) ? mapped : v;
 			if (map.TryGetValue(v, out object done))
 				return done;
+			// A listener wired to a script inside the hierarchy (as the inspector wires a Button) calls the copy.
+			if (v is Delegate d && d.Target != null && map.TryGetValue(d.Target, out object target))
+				return Delegate.CreateDelegate(d.GetType(), target, d.Method);
 			Type t = v.GetType();
 			if (v is Array a)
 			{
@@ -138,7 +141,7 @@ namespace UnityEngine
 					nl.Add(CopyValue(e, map));
 				return nl;
 			}
-			if (t.IsDefined(typeof(SerializableAttribute), false) && !(v is Delegate) && t.Namespace != "System" && t.GetConstructor(Type.EmptyTypes) != null)
+			if (IsPlainSerializable(t))
 			{
 				object n = Activator.CreateInstance(t, true);
 				map[v] = n;
@@ -149,6 +152,35 @@ namespace UnityEngine
 				return n;
 			}
 			return v;
+		}
+
+		// A [Serializable] class of the game's own (not an engine object, delegate or .NET type).
+		static bool IsPlainSerializable(Type t) =>
+			t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)
+			&& !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System") && t.GetConstructor(Type.EmptyTypes) != null;
+
+		// As Unity's serializer does for a new script: serialized string, array, List and
+		// [Serializable] class fields that are null start as "", empty, or a new instance.
+		internal static void FillSerializedDefaults(object o, int depth = 0)
+		{
+			Type type = o.GetType();
+			if (depth > 7 || type.Assembly == typeof(Object).Assembly) return;
+			for (Type t = type; t != null && !coreTypes.Contains(t) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(o) != null) continue;
+					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(o, "");
+					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+					else if (IsPlainSerializable(ft))
+					{
+						object n = Activator.CreateInstance(ft);
+						FillSerializedDefaults(n, depth + 1);
+						f.SetValue(o, n);
+					}
+				}
 		}
 
 		// ---- Destroy ----

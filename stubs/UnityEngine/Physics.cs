@@ -59,7 +59,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		static HashSet<(long, long)> touching = new HashSet<(long, long)>();
 
 		static List<(Collider c, Bounds b)> ActiveColliders()
 		{
@@ -101,22 +101,44 @@ namespace UnityEngine
 		}
 
 		// After Update: OnTriggerEnter for each pair of colliders that began to overlap, one a trigger.
+		// Sweep along z over the bounds sorted by their near edge.
 		internal static void CheckTriggers()
 		{
-			var list = ActiveColliders().OrderBy(e => e.b.min.z).ToList();
-			var now = new HashSet<(Collider, Collider)>();
+			var list = ActiveColliders();
+			int n = list.Count;
+			var cols = new Collider[n];
+			var lo = new Vector3[n];
+			var hi = new Vector3[n];
+			var keys = new float[n];
+			for (int i = 0; i < n; i++)
+			{
+				Bounds b = list[i].b;
+				cols[i] = list[i].c;
+				lo[i] = b.min;
+				hi[i] = b.max;
+				keys[i] = lo[i].z;
+			}
+			var order = new int[n];
+			for (int i = 0; i < n; i++) order[i] = i;
+			Array.Sort(keys, order);
+			var now = new HashSet<(long, long)>();
 			var entered = new List<(Collider, Collider)>();
-			for (int i = 0; i < list.Count; i++)
-				for (int j = i + 1; j < list.Count && list[j].b.min.z <= list[i].b.max.z; j++)
+			for (int oi = 0; oi < n; oi++)
+			{
+				int i = order[oi];
+				for (int oj = oi + 1; oj < n; oj++)
 				{
-					Collider a = list[i].c, b = list[j].c;
+					int j = order[oj];
+					if (lo[j].z > hi[i].z) break;
+					Collider a = cols[i], b = cols[j];
 					if (!a.isTrigger && !b.isTrigger) continue;
-					if (!list[i].b.Intersects(list[j].b)) continue;
+					if (lo[i].x > hi[j].x || hi[i].x < lo[j].x || lo[i].y > hi[j].y || hi[i].y < lo[j].y) continue;
 					if (a.transform.IsChildOf(b.transform) || b.transform.IsChildOf(a.transform)) continue;
-					var key = a.id < b.id ? (a, b) : (b, a);
+					var key = a.id < b.id ? (a.id, b.id) : (b.id, a.id);
 					now.Add(key);
-					if (!touching.Contains(key)) entered.Add(key);
+					if (!touching.Contains(key)) entered.Add(a.id < b.id ? (a, b) : (b, a));
 				}
+			}
 			touching = now;
 			foreach (var (a, b) in entered)
 			{
