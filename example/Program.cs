@@ -9,16 +9,7 @@ namespace Example
 	{
 		public static int Main(string[] args)
 		{
-			string url = PromoServer.Start();
-			Environment.SetEnvironmentVariable("WWW_HOST", url);
-			Scenes.Register();
-			SceneManager.LoadScene(0);
-			Commands.FrameUntilLoaded("MainMenu");
-			if (args.Length > 0)
-			{
-				Application.LoadLevel(args[0]);
-				Commands.FrameUntilLoaded(args[0]);
-			}
+			Open(args.Length > 0 ? args[0] : null);
 			Console.WriteLine("scene " + Application.loadedLevelName + " (type commands; quit ends)");
 			string line;
 			while ((line = Console.ReadLine()) != null)
@@ -31,6 +22,21 @@ namespace Example
 				Console.WriteLine(Commands.Run(line));
 			}
 			return 0;
+		}
+
+		/// <summary>Starts the promo server, loads scene 0 and then the scene named, if any.</summary>
+		public static void Open(string scene)
+		{
+			string url = PromoServer.Start();
+			Environment.SetEnvironmentVariable("WWW_HOST", url);
+			Scenes.Register();
+			SceneManager.LoadScene(0);
+			Commands.FrameUntilLoaded("MainMenu");
+			if (scene != null)
+			{
+				Application.LoadLevel(scene);
+				Commands.FrameUntilLoaded(scene);
+			}
 		}
 	}
 }
