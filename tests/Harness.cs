@@ -14,6 +14,12 @@ namespace Tests
 			JCBridge.inAppRequest = 0;
 			JCBridge.inAppResponse = 0;
 			JCBridge.purchaseFlag = 0;
+			// The promo cycle keeps its state in statics for the whole run, as a new process starts them.
+			AppPromoTransform.appPromoFramesStatic = null;
+			AppPromoTransform.ShowAdNumber = 2;
+			AppPromoTransform.isAdActive = true;
+			AppPromoTransform.isAdReadyStatic = false;
+			AppPromoTransform.hideAfterAdReady = false;
 			Example.Program.Open(scene);
 		}
 
