@@ -177,6 +177,14 @@ namespace Example
 			RawImage raw = go.GetComponent<RawImage>();
 			if (raw != null && raw.texture != null)
 				sb.Append(" texture=").Append(raw.texture.name);
+			GUITexture gui = go.GetComponent<GUITexture>();
+			if (gui != null)
+				sb.Append(" inset=(").Append(gui.pixelInset.x.ToString("0.##", Inv)).Append(", ").Append(gui.pixelInset.y.ToString("0.##", Inv)).Append(", ")
+					.Append(gui.pixelInset.width.ToString("0.##", Inv)).Append(", ").Append(gui.pixelInset.height.ToString("0.##", Inv)).Append(')')
+					.Append(" texture=").Append(gui.texture != null ? gui.texture.name : "none").Append(gui.enabled ? "" : " (hidden)");
+			Renderer renderer = go.GetComponent<Renderer>();
+			if (renderer != null && renderer.material.mainTexture != null)
+				sb.Append(" texture=").Append(renderer.material.mainTexture.name);
 			AudioSource audio = go.GetComponent<AudioSource>();
 			if (audio != null)
 				sb.Append(" sound=").Append(audio.clip != null ? audio.clip.name : "none").Append(audio.isPlaying ? " playing" : " stopped")

@@ -26,11 +26,10 @@ namespace Example
 
 		public static void Build()
 		{
-			// The mode, level and car come from PlayerPrefs. When the scene is started straight away (nothing
-			// chosen yet, as when it is played from the editor), it races Rally on level 1 with car 1.
+			// The mode and level come from PlayerPrefs. When the scene is started straight away (nothing
+			// chosen yet, as when it is played from the editor), it races Rally on level 1.
 			DefaultPref("gameType");
 			DefaultPref("selectedLevel");
-			DefaultPref("selectedCar");
 
 			GameObject prefabs = Kit.Obj("GamePlayPrefabs");
 			prefabs.SetActive(false);
@@ -68,8 +67,6 @@ namespace Example
 			AudioListener listener = cameraObj.AddComponent<AudioListener>();
 			cameraObj.AddComponent<CurvedWorld_Controller>();
 			GamePlay game = cameraObj.AddComponent<GamePlay>();
-			game.animateCamera = true;
-			game.rotateCamera = true;
 			game.totalOpponents = 8;
 			game.totalLaps = 1;
 			game.totalCheckpoints = 3;
@@ -77,7 +74,7 @@ namespace Example
 			game.maxX = MaxX;
 			game.colors = Paints;
 			game.colorNames = PaintNames;
-			game.targetIndicators = Textures("takedowns", 5);
+			game.targetIndicators = Kit.Textures("takedowns", 5);
 			game.opponentPrefabs = new Transform[10];
 			for (int i = 0; i < 8; i++)
 				game.opponentPrefabs[i] = OpponentCar("Opponent" + (i + 1), p, dashEffect, crashEffect, blackMaterial);
@@ -100,20 +97,20 @@ namespace Example
 			// The HUD, first of the gameplay canvases (KO labels go on it).
 			GameObject hud = Canvas("HUD", roots);
 			Transform h = hud.transform;
-			game.coinsCanvas = Box("CoinsCanvas", h, 400, 330, 180, 50).transform;
-			Box("CoinsIcon", game.coinsCanvas, -60, 0, 40, 40).AddComponent<RawImage>().texture = Kit.Tex("coin");
+			game.coinsCanvas = Kit.Box("CoinsCanvas", h, 400, 330, 180, 50).transform;
+			Kit.Box("CoinsIcon", game.coinsCanvas, -60, 0, 40, 40).AddComponent<RawImage>().texture = Kit.Tex("coin");
 			game.coinsText = Label("CoinsText", game.coinsCanvas, "0", 20, 0, 28);
 			game.popUpLabel = Label("PopUpLabel", h, "", 0, 200, 40);
 			game.positionPopUpLabel = Label("PositionPopUpLabel", h, "", 0, 40, 90);
 			game.lapPopUpLabel = Label("LapPopUpLabel", h, "", 0, 130, 48);
 			GradientOn(game.lapPopUpLabel, new Color32(255, 255, 255, 255), new Color32(255, 180, 0, 255));
-			game.positionAlertBg = Box("PositionAlertBg", h, 0, 40, 160, 160).AddComponent<Image>();
+			game.positionAlertBg = Kit.Box("PositionAlertBg", h, 0, 40, 160, 160).AddComponent<Image>();
 			game.positionAlertBg.color = new Color(1, 0, 0, 0.4f);
-			game.positionAlert = Box("PositionAlert", h, 0, 40, 140, 140).AddComponent<Image>();
+			game.positionAlert = Kit.Box("PositionAlert", h, 0, 40, 140, 140).AddComponent<Image>();
 			game.positionAlert.color = new Color(1, 0, 0, 0.8f);
-			game.targetIndicator = Box("TargetIndicator", h, 0, 300, 300, 60).AddComponent<RawImage>();
+			game.targetIndicator = Kit.Box("TargetIndicator", h, 0, 300, 300, 60).AddComponent<RawImage>();
 			game.targetIndicator.texture = Kit.Tex("takedowns0");
-			game.whiteAlertBg = Box("WhiteAlertBg", h, 0, 0, 1024, 768).AddComponent<Image>();
+			game.whiteAlertBg = Kit.Box("WhiteAlertBg", h, 0, 0, 1024, 768).AddComponent<Image>();
 			UIFade flash = game.whiteAlertBg.gameObject.AddComponent<UIFade>();
 			flash.duration = 0.7f;
 			flash.shouldRotate = false;
@@ -121,10 +118,10 @@ namespace Example
 			Meter<HealthBar>("Health", h, -300, 295, new Color(0.2f, 0.9f, 0.2f, 1));
 
 			// The track map: the player's line on rankLineParent, the opponents' dots on the selected map.
-			game.rankLineParent = Box("RankLineParent", h, -440, 0, 10, 300).AddComponent<Image>();
-			game.rankLine = Box("RankLine", p, 0, 0, 20, 4).AddComponent<Image>();
-			game.rankDot = Box("RankDot", p, 0, 0, 12, 12).AddComponent<Image>();
-			GameObject maps = Box("Maps", h, -470, 0, 20, 300);
+			game.rankLineParent = Kit.Box("RankLineParent", h, -440, 0, 10, 300).AddComponent<Image>();
+			game.rankLine = Kit.Box("RankLine", p, 0, 0, 20, 4).AddComponent<Image>();
+			game.rankDot = Kit.Box("RankDot", p, 0, 0, 12, 12).AddComponent<Image>();
+			GameObject maps = Kit.Box("Maps", h, -470, 0, 20, 300);
 			MapSelecter mapSelecter = maps.AddComponent<MapSelecter>();
 			// Pickup rows (coins, fuel cans, nitro) that GamePlay spreads evenly along the lap.
 			Transform coins = PickUps("CoinRow", p, "Coin", "Coin", "Coin", "Coin", "Coin");
@@ -142,9 +139,9 @@ namespace Example
 			countDown.signal = signal.transform;
 
 			// Pause and the pause overlay (resume, remove ads and the promo banner anchor).
-			GameObject overlay = Box("PauseOverlay", h, 0, 0, 1024, 768);
+			GameObject overlay = Kit.Box("PauseOverlay", h, 0, 0, 1024, 768);
 			overlay.AddComponent<Image>().color = new Color(0, 0, 0, 0.7f);
-			GameObject pausePanel = Box("PausePanel", overlay.transform, 0, 60, 420, 300);
+			GameObject pausePanel = Kit.Box("PausePanel", overlay.transform, 0, 60, 420, 300);
 			pausePanel.AddComponent<RawImage>().texture = Kit.Tex("pausePanel");
 			Label("PausedText", pausePanel.transform, "PAUSED", 0, 100, 48);
 			ButtonResponderResume resume = Listener<ButtonResponderResume>("ResumeButton", pausePanel.transform, 0, 0, 220, 70, "Resume");
@@ -152,8 +149,8 @@ namespace Example
 			resume.blackBg = overlay.transform;
 			resume.audioListener = listener;
 			Listener<ButtonResponder_Shop>("PauseRemoveAds", pausePanel.transform, 0, -90, 220, 60, "Remove Ads").buttonNumber = 5;
-			AppPromoTransform promo = Box("PauseAdAnchor", overlay.transform, 0, -250, 300, 150).AddComponent<AppPromoTransform>();
-			promo.appPromoCanvasGameObject = PromoCanvas(p);
+			AppPromoTransform promo = Kit.Box("PausePromoAnchor", overlay.transform, 0, -250, 300, 150).AddComponent<AppPromoTransform>();
+			promo.appPromoCanvasGameObject = Kit.PromoCanvas(p);
 			promo.isAndroid = true;
 			promo.AppID = MenuScenes.PromoAppID;
 			promo.changeAdAfterSeconds = 10;
@@ -177,7 +174,7 @@ namespace Example
 			// The crash alert: continue for coins, restart, level selection, get coins.
 			GameObject crashCanvas = Canvas("CrashCanvas", roots);
 			CrashedAlert crashed = crashCanvas.AddComponent<CrashedAlert>();
-			GameObject crashAlert = Box("CrashAlert", crashCanvas.transform, 0, 0, 500, 400);
+			GameObject crashAlert = Kit.Box("CrashAlert", crashCanvas.transform, 0, 0, 500, 400);
 			crashAlert.AddComponent<Image>().color = new Color(0.1f, 0.1f, 0.1f, 0.9f);
 			Label("CrashedText", crashAlert.transform, "CRASHED!", 0, 150, 48);
 			Label("ContinueFor", crashAlert.transform, "Continue for coins:", -40, 90, 24);
@@ -187,7 +184,7 @@ namespace Example
 			UiButton("CrashLevelSelection", crashAlert.transform, 0, -120, "Level Selection", crashed.LevelSelection);
 			UiButton("CrashGetCoins", crashAlert.transform, 0, -190, "Get Coins", crashed.Getcoins);
 			crashed.crashAlert = crashAlert;
-			GameObject coinsAlert = Box("CoinsAlert", crashCanvas.transform, 0, 0, 400, 200);
+			GameObject coinsAlert = Kit.Box("CoinsAlert", crashCanvas.transform, 0, 0, 400, 200);
 			coinsAlert.AddComponent<Image>();
 			Label("CoinsAlertText", coinsAlert.transform, "Not enough coins", 0, 0, 28);
 			crashed.coinsAlert = coinsAlert;
@@ -332,7 +329,7 @@ namespace Example
 		/// <summary>A level's map: the on-screen track strip with the level's length, speed, pickups, smash target and bends.</summary>
 		static Transform Map(int level, Transform parent, Transform[] coinSets)
 		{
-			GameObject map = Box("Map" + level, parent, 0, 0, 20, 300);
+			GameObject map = Kit.Box("Map" + level, parent, 0, 0, 20, 300);
 			map.AddComponent<RawImage>().texture = Kit.Tex("trackMap" + level);
 			MapManager manager = map.AddComponent<MapManager>();
 			// A whole number of road cycles (4 pieces of 100), from 2000 on levels 1-2 up to 3200 on levels 7-8.
@@ -368,36 +365,36 @@ namespace Example
 			GameObject canvas = Canvas("GameOverCanvas", roots);
 			Transform r = canvas.transform;
 			RaceCompletedStats stats = canvas.AddComponent<RaceCompletedStats>();
-			stats.background222 = Box("Background222", r, 0, 0, 1024, 768).AddComponent<Image>();
+			stats.background222 = Kit.Box("Background222", r, 0, 0, 1024, 768).AddComponent<Image>();
 			stats.background222.color = new Color(0, 0, 0, 0.3f);
-			stats.background = Box("Background", r, 0, 0, 1024, 768).AddComponent<RawImage>();
+			stats.background = Kit.Box("Background", r, 0, 0, 1024, 768).AddComponent<RawImage>();
 			stats.background.texture = Kit.Tex("resultsBackground");
 			stats.headingLabel = Label("HeadingLabel", r, "Results", 0, 330, 44);
 			GradientOn(stats.headingLabel, new Color32(255, 230, 0, 255), new Color32(255, 120, 0, 255));
 			stats.totalCoinsLabel = Label("TotalCoinsLabel", r, "", 440, 330, 28);
-			GameObject badge = Box("Badge", r, 0, 60, 260, 260);
+			GameObject badge = Kit.Box("Badge", r, 0, 60, 260, 260);
 			stats.badge = badge.transform;
 			badge.AddComponent<RawImage>();
 			stats.positionLabel = Label("PositionLabel", r, "", 0, 60, 90);
 			stats.suffixLabel = Label("SuffixLabel", r, "th", 70, 90, 40);
-			stats.bestStarIcon = Box("BestStar", r, 250, 200, 60, 60).transform;
+			stats.bestStarIcon = Kit.Box("BestStar", r, 250, 200, 60, 60).transform;
 			stats.bestStarIcon.gameObject.AddComponent<RawImage>().texture = Kit.Tex("bestStar");
 
 			stats.statsBoxes = new Transform[4];
 			stats.coinIcons = new Transform[5];
-			stats.coinIcons[4] = Box("WalletIcon", r, 380, 330, 40, 40).transform;
+			stats.coinIcons[4] = Kit.Box("WalletIcon", r, 380, 330, 40, 40).transform;
 			stats.coinIcons[4].gameObject.AddComponent<RawImage>().texture = Kit.Tex("wallet");
 			string[] boxNames = { "ScoreBox", "PlaceBox", "CoinsBox", "FuelBox" };
 			for (int i = 0; i < 4; i++)
 			{
-				GameObject box = Box(boxNames[i], r, 0, 200 - i * 90, 700, 80);
+				GameObject box = Kit.Box(boxNames[i], r, 0, 200 - i * 90, 700, 80);
 				box.AddComponent<Image>().color = new Color(0, 0, 0, 0.6f);
 				stats.statsBoxes[i] = box.transform;
-				stats.coinIcons[i] = Box(boxNames[i] + "Coin", box.transform, 300, 0, 40, 40).transform;
+				stats.coinIcons[i] = Kit.Box(boxNames[i] + "Coin", box.transform, 300, 0, 40, 40).transform;
 				stats.coinIcons[i].gameObject.AddComponent<RawImage>().texture = Kit.Tex("coin");
 			}
 			Transform scoreBox = stats.statsBoxes[0], placeBox = stats.statsBoxes[1], coinsBox = stats.statsBoxes[2], fuelBox = stats.statsBoxes[3];
-			stats.smallBadge = Box("SmallBadge", scoreBox, -300, 0, 60, 60).AddComponent<RawImage>();
+			stats.smallBadge = Kit.Box("SmallBadge", scoreBox, -300, 0, 60, 60).AddComponent<RawImage>();
 			stats.smallPositionLabel = Label("SmallPositionLabel", scoreBox, "", -130, 0, 24);
 			stats.mainScore = Label("MainScore", scoreBox, "0", 120, 0, 36);
 			stats.mainScoreMaximum = Label("MainScoreMaximum", scoreBox, "", 220, 0, 24);
@@ -408,10 +405,10 @@ namespace Example
 			stats.coinsBar = Bar("CoinsBar", coinsBox, -40, 0, new Color(1, 0.85f, 0, 1));
 			stats.score_2 = Label("Score2", coinsBox, "0", 120, 0, 32);
 			stats.scoreMaximum_2 = Label("ScoreMaximum2", coinsBox, "", 220, 0, 24);
-			stats.thirdIcon = Box("ThirdIcon", fuelBox, -300, 0, 50, 50).AddComponent<RawImage>();
+			stats.thirdIcon = Kit.Box("ThirdIcon", fuelBox, -300, 0, 50, 50).AddComponent<RawImage>();
 			stats.thirdIcon.texture = Kit.Tex("fuelCan");
 			Label("FuelText", fuelBox, "Fuel / Time", -200, 0, 28);
-			stats.fuelBarBg = Box("FuelBarBg", fuelBox, -40, 0, 200, 24).AddComponent<Image>();
+			stats.fuelBarBg = Kit.Box("FuelBarBg", fuelBox, -40, 0, 200, 24).AddComponent<Image>();
 			stats.fuelBar = Bar("FuelBar", fuelBox, -40, 0, new Color(1, 0.5f, 0, 1));
 			stats.score_3 = Label("Score3", fuelBox, "0", 120, 0, 32);
 
@@ -426,13 +423,13 @@ namespace Example
 			stats.buttons[1] = restart.transform;
 			stats.buttons[2] = menu.transform;
 
-			stats.starPrefab = Box("Star", prefabs, 0, 0, 20, 20).transform;
+			stats.starPrefab = Kit.Box("Star", prefabs, 0, 0, 20, 20).transform;
 			stats.starPrefab.gameObject.AddComponent<RawImage>().texture = Kit.Tex("star");
-			stats.coinPrefab = Box("FlyingCoin", prefabs, 0, 0, 30, 30).transform;
+			stats.coinPrefab = Kit.Box("FlyingCoin", prefabs, 0, 0, 30, 30).transform;
 			stats.coinPrefab.gameObject.AddComponent<RawImage>().texture = Kit.Tex("coin");
 			stats.starColors = new Color[] { new Color(1, 0.85f, 0, 1), new Color(0.8f, 0.8f, 0.85f, 1), new Color(0.8f, 0.5f, 0.2f, 1) };
 			stats.positionNames = new string[] { "Winner", "Runner-up", "Third place" };
-			stats.positionIcons = Textures("positionBadge", 4);
+			stats.positionIcons = Kit.Textures("positionBadge", 4);
 			stats.clock = Kit.Tex("clock");
 			stats.secondsBar = Sprite.Create(Kit.Tex("secondsBar"), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
 			return canvas;
@@ -475,44 +472,6 @@ namespace Example
 
 		// ---- the promo canvas that the pause overlay's anchor shows ----
 
-		/// <summary>The AppPromoCanvas prefab: three frames, each a promo button with portrait and landscape parts.</summary>
-		static AppPromoCanvas PromoCanvas(Transform prefabs)
-		{
-			GameObject canvas = Box("AppPromoCanvas", prefabs, 0, 0, 1024, 768);
-			AppPromoCanvas promoCanvas = canvas.AddComponent<AppPromoCanvas>();
-			promoCanvas.gamePauseTransform = Box("PauseAdAnchor", canvas.transform, 0, -250, 300, 150).transform;
-			promoCanvas.gameWonTransform = promoCanvas.gamePauseTransform;
-			promoCanvas.gameLostTransform = promoCanvas.gamePauseTransform;
-			promoCanvas.gameMainScreenTransform = promoCanvas.gamePauseTransform;
-			promoCanvas.appPromoFrames = new AppPromoFrame[3];
-			for (int i = 0; i < 3; i++)
-			{
-				GameObject frame = Box("PromoFrame" + (i + 1), canvas.transform, 0, 0, 300, 150);
-				promoCanvas.appPromoFrames[i] = frame.AddComponent<AppPromoFrame>();
-				GameObject buttonObj = Box("PromoButton" + (i + 1), frame.transform, 0, 0, 300, 150);
-				buttonObj.AddComponent<Animator>();
-				AppPromoButton button = buttonObj.AddComponent<AppPromoButton>();
-				button.adNumber = i;
-				button.portraitButton = PromoPart("PromoPortrait" + (i + 1), buttonObj.transform, button, out button.RimagePortrait, out button.RimagePortraitBackground);
-				button.RimagePortrait.gameObject.AddComponent<PortraitRawImage>();
-				button.LandScapeButton = PromoPart("PromoLandscape" + (i + 1), buttonObj.transform, button, out button.RimageLandScape, out button.RimageLandScapeBackground);
-				button.RimageLandScape.gameObject.AddComponent<LandscapeRawImage>();
-			}
-			return promoCanvas;
-		}
-
-		static GameObject PromoPart(string name, Transform parent, AppPromoButton promo, out RawImage image, out RawImage background)
-		{
-			GameObject part = Box(name, parent, 0, 0, 200, 150);
-			part.AddComponent<Image>();
-			part.AddComponent<Button>().onClick.AddListener(promo.OpenURL);
-			background = Box(name + "Background", part.transform, 0, 0, 200, 150).AddComponent<RawImage>();
-			background.texture = Kit.Tex("promoFrameBackground");
-			image = Box(name + "Image", part.transform, 0, 0, 200, 150).AddComponent<RawImage>();
-			image.gameObject.AddComponent<OldMoatGames.AnimatedGifPlayer>();
-			return part;
-		}
-
 		// ---- helpers ----
 
 		/// <summary>An inactive root object, switched on with the others at the end of Build.</summary>
@@ -527,18 +486,9 @@ namespace Example
 		/// <summary>A root UI object centred on the screen (children's positions are screen pixels).</summary>
 		static GameObject Canvas(string name, List<GameObject> roots)
 		{
-			GameObject canvas = Root(name, roots);
-			RectTransform rect = canvas.AddComponent<RectTransform>();
-			rect.sizeDelta = new Vector2(Screen.width, Screen.height);
-			canvas.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+			GameObject canvas = Kit.Canvas(name);
+			roots.Add(canvas);
 			return canvas;
-		}
-
-		static GameObject Box(string name, Transform parent, float x, float y, float width, float height)
-		{
-			GameObject go = Kit.Ui(name, parent, x, y);
-			go.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
-			return go;
 		}
 
 		static Text Label(string name, Transform parent, string text, float x, float y, int size)
@@ -560,7 +510,7 @@ namespace Example
 		/// <summary>A bar (filled Image) with a label-less background: FuelBar/HealthBar hide its parent in modes 3 and 4.</summary>
 		static void Meter<T>(string name, Transform parent, float x, float y, Color colour) where T : MonoBehaviour
 		{
-			GameObject meter = Box(name + "Meter", parent, x, y, 200, 24);
+			GameObject meter = Kit.Box(name + "Meter", parent, x, y, 200, 24);
 			meter.AddComponent<Image>().color = new Color(0, 0, 0, 0.5f);
 			Label(name + "Label", meter.transform, name, -150, 0, 20);
 			Image bar = Bar(name + "Bar", meter.transform, 0, 0, colour);
@@ -569,7 +519,7 @@ namespace Example
 
 		static Image Bar(string name, Transform parent, float x, float y, Color colour)
 		{
-			Image bar = Box(name, parent, x, y, 200, 24).AddComponent<Image>();
+			Image bar = Kit.Box(name, parent, x, y, 200, 24).AddComponent<Image>();
 			bar.color = colour;
 			bar.fillAmount = 1;
 			return bar;
@@ -578,7 +528,7 @@ namespace Example
 		/// <summary>A ButtonListener button (the race's own buttons): a picture, a label and its script.</summary>
 		static T Listener<T>(string name, Transform parent, float x, float y, float width, float height, string text) where T : ButtonListener
 		{
-			GameObject go = Box(name, parent, x, y, width, height);
+			GameObject go = Kit.Box(name, parent, x, y, width, height);
 			go.AddComponent<RawImage>().texture = Kit.Tex(name);
 			Label(name + "Text", go.transform, text, 0, 0, 24);
 			return go.AddComponent<T>();
@@ -587,7 +537,7 @@ namespace Example
 		/// <summary>A UI Button with a label and its onClick listener.</summary>
 		static Button UiButton(string name, Transform parent, float x, float y, string text, UnityAction action)
 		{
-			GameObject go = Box(name, parent, x, y, 260, 56);
+			GameObject go = Kit.Box(name, parent, x, y, 260, 56);
 			go.AddComponent<Image>();
 			Button button = go.AddComponent<Button>();
 			button.onClick.AddListener(action);
@@ -640,12 +590,5 @@ namespace Example
 			return Particles(name, prefabs, Vector3.zero).transform;
 		}
 
-		static Texture[] Textures(string prefix, int count)
-		{
-			Texture[] textures = new Texture[count];
-			for (int i = 0; i < count; i++)
-				textures[i] = Kit.Tex(prefix + (i + 1));
-			return textures;
-		}
 	}
 }

@@ -22,12 +22,12 @@ namespace Example
 		{
 			BuildPersistentObjects();
 
-			GameObject canvas = Canvas("MenuCanvas");
+			GameObject canvas = Kit.Canvas("MenuCanvas");
 			Transform root = canvas.transform;
 			GameObject prefabs = Holder("Prefabs", root);
 
 			// The title (MainMenu.title) springs in from the left; its text has a gradient.
-			GameObject title = Box("Title", root, 0, 270, 600, 120);
+			GameObject title = Kit.Box("Title", root, 0, 270, 600, 120);
 			title.AddComponent<Image>().color = new Color(0, 0, 0, 0);
 			Text titleText = Kit.Ui("TitleText", title.transform).AddComponent<Text>();
 			Gradient gradient = titleText.gameObject.AddComponent<Gradient>();
@@ -45,18 +45,18 @@ namespace Example
 
 			GUIEvents events = Kit.Obj("GUIEvents", root).AddComponent<GUIEvents>();
 			events.loading = loading.transform;
-			UiButton("Rally", root, 0, 80, "Rally", events.PlayRally);
-			UiButton("KnockOut", root, 0, 0, "Knock-Out", events.PlayKnockOut);
-			UiButton("CopPursuit", root, 0, -80, "Cop Pursuit", events.PlayHP);
-			UiButton("SmashAndCrash", root, 0, -160, "Smash & Crash", events.PlaySmashAndCrash);
+			Kit.UiButton("Rally", root, 0, 80, "Rally", events.PlayRally);
+			Kit.UiButton("KnockOut", root, 0, 0, "Knock-Out", events.PlayKnockOut);
+			Kit.UiButton("CopPursuit", root, 0, -80, "Cop Pursuit", events.PlayHP);
+			Kit.UiButton("SmashAndCrash", root, 0, -160, "Smash & Crash", events.PlaySmashAndCrash);
 
 			// Back to the first scene (job 19).
 			ChangeScene change = Kit.Obj("ChangeScene", root).AddComponent<ChangeScene>();
-			UiButton("Home", root, -420, -330, "Home", change.nextScene);
+			Kit.UiButton("Home", root, -420, -330, "Home", change.nextScene);
 
 			// The cross-promotion anchor and the promo canvas it instantiates (job 15).
-			AppPromoTransform promo = Box("PromoAnchor", root, 330, -290, 300, 150).AddComponent<AppPromoTransform>();
-			promo.appPromoCanvasGameObject = PromoCanvas(prefabs.transform);
+			AppPromoTransform promo = Kit.Box("PromoAnchor", root, 330, -290, 300, 150).AddComponent<AppPromoTransform>();
+			promo.appPromoCanvasGameObject = Kit.PromoCanvas(prefabs.transform);
 			promo.isAndroid = true;
 			promo.AppID = PromoAppID;
 			promo.changeAdAfterSeconds = 10;
@@ -105,19 +105,19 @@ namespace Example
 			Kit.Obj("PurchaseManager").AddComponent<PurchaseManager>();
 
 			// AdsRemover's own canvas: the dimmer, the two remove-ads buttons and the ticker.
-			GameObject ads = Canvas("AdsRemover");
+			GameObject ads = Kit.Canvas("AdsRemover");
 			Transform root = ads.transform;
 			AdsRemover remover = ads.AddComponent<AdsRemover>();
-			GameObject black = Box("BlackBg", root, 0, 0, 1024, 768);
+			GameObject black = Kit.Box("BlackBg", root, 0, 0, 1024, 768);
 			black.AddComponent<Image>().color = new Color(0, 0, 0, 0.6f);
 			black.SetActive(false);
 			remover.blackBg = black.transform;
-			remover.removeAdsButton = UiButton("RemoveAds", root, 400, 330, "Remove Ads", remover.removeAds).transform;
-			remover.removeAdsButtonLeft = UiButton("RemoveAdsLeft", root, -400, 330, "Remove Ads", remover.removeAds).transform;
+			remover.removeAdsButton = Kit.UiButton("RemoveAds", root, 400, 330, "Remove Ads", remover.removeAds).transform;
+			remover.removeAdsButtonLeft = Kit.UiButton("RemoveAdsLeft", root, -400, 330, "Remove Ads", remover.removeAds).transform;
 			remover.removeAdsButton.gameObject.SetActive(false);
 			remover.removeAdsButtonLeft.gameObject.SetActive(false);
 
-			GameObject ticker = Box("Ticker", root, 0, -300, 1024, 40);
+			GameObject ticker = Kit.Box("Ticker", root, 0, -300, 1024, 40);
 			ticker.AddComponent<Image>().color = new Color(0, 0, 0, 0.5f);
 			MovingText moving = ticker.AddComponent<MovingText>();
 			moving.textLine1 = Kit.Label("TickerLine1", ticker.transform, "Remove all ads with one purchase!");
@@ -129,45 +129,6 @@ namespace Example
 			ads.SetActive(true);
 		}
 
-		/// <summary>The AppPromoCanvas prefab: three frames, each a promo button with portrait and landscape images, and the four screen anchors.</summary>
-		static AppPromoCanvas PromoCanvas(Transform prefabs)
-		{
-			GameObject canvas = Box("AppPromoCanvas", prefabs, 0, 0, 1024, 768);
-			AppPromoCanvas promoCanvas = canvas.AddComponent<AppPromoCanvas>();
-			promoCanvas.gameMainScreenTransform = Box("MainScreenAdAnchor", canvas.transform, 330, -290, 300, 150).transform;
-			promoCanvas.gamePauseTransform = Box("PauseAdAnchor", canvas.transform, 0, -250, 300, 150).transform;
-			promoCanvas.gameWonTransform = Box("WonAdAnchor", canvas.transform, 330, -250, 300, 150).transform;
-			promoCanvas.gameLostTransform = Box("LostAdAnchor", canvas.transform, 330, -250, 300, 150).transform;
-			promoCanvas.appPromoFrames = new AppPromoFrame[3];
-			for (int i = 0; i < 3; i++)
-			{
-				GameObject frame = Box("PromoFrame" + (i + 1), canvas.transform, 0, 0, 300, 150);
-				promoCanvas.appPromoFrames[i] = frame.AddComponent<AppPromoFrame>();
-				GameObject buttonObj = Box("PromoButton" + (i + 1), frame.transform, 0, 0, 300, 150);
-				buttonObj.AddComponent<Animator>();
-				AppPromoButton button = buttonObj.AddComponent<AppPromoButton>();
-				button.adNumber = i;
-				button.portraitButton = PromoPart("PromoPortrait" + (i + 1), buttonObj.transform, button, out button.RimagePortrait, out button.RimagePortraitBackground);
-				button.RimagePortrait.gameObject.AddComponent<PortraitRawImage>();
-				button.LandScapeButton = PromoPart("PromoLandscape" + (i + 1), buttonObj.transform, button, out button.RimageLandScape, out button.RimageLandScapeBackground);
-				button.RimageLandScape.gameObject.AddComponent<LandscapeRawImage>();
-			}
-			return promoCanvas;
-		}
-
-		/// <summary>A promo button part: a UI Button (opens the store page) holding a background and a GIF-capable image.</summary>
-		static GameObject PromoPart(string name, Transform parent, AppPromoButton promo, out RawImage image, out RawImage background)
-		{
-			GameObject part = Box(name, parent, 0, 0, 200, 150);
-			part.AddComponent<Image>();
-			part.AddComponent<Button>().onClick.AddListener(promo.OpenURL);
-			background = Box(name + "Background", part.transform, 0, 0, 200, 150).AddComponent<RawImage>();
-			background.texture = Kit.Tex("promoFrameBackground");
-			image = Box(name + "Image", part.transform, 0, 0, 200, 150).AddComponent<RawImage>();
-			image.gameObject.AddComponent<OldMoatGames.AnimatedGifPlayer>();
-			return part;
-		}
-
 		// ---- LevelSelection ----
 
 		public static void BuildLevelSelection()
@@ -175,27 +136,27 @@ namespace Example
 			// Started straight away (no mode chosen yet, as when played from the editor): Rally.
 			if (PlayerPrefs.GetInt("gameType") == 0)
 				PlayerPrefs.SetInt("gameType", 1);
-			GameObject canvas = Canvas("LevelCanvas");
+			GameObject canvas = Kit.Canvas("LevelCanvas");
 			Transform root = canvas.transform;
 			GameObject prefabs = Holder("Prefabs", root);
 
-			RawImage theme = Box("ThemePicture", root, 0, 0, 1024, 768).AddComponent<RawImage>();
-			RawImage themeLock = Box("ThemeLock", root, 0, 0, 1024, 768).AddComponent<RawImage>();
+			RawImage theme = Kit.Box("ThemePicture", root, 0, 0, 1024, 768).AddComponent<RawImage>();
+			RawImage themeLock = Kit.Box("ThemeLock", root, 0, 0, 1024, 768).AddComponent<RawImage>();
 			themeLock.texture = Kit.Tex("themeLock");
 			Text heading = Kit.Label("Heading", root, "Select Level");
 			heading.rectTransform.anchoredPosition = new Vector2(0, 320);
 			heading.fontSize = 40;
 
 			// The strip: LevelsManager makes one button per map texture as its children.
-			GameObject strip = Box("LevelStrip", root, 0, -20, 600, 300);
+			GameObject strip = Kit.Box("LevelStrip", root, 0, -20, 600, 300);
 			LevelsManager levels = strip.AddComponent<LevelsManager>();
 			levels.lockTexture = Kit.Tex("lock");
 			levels.theme = theme;
 			levels.themeLock = themeLock;
 			levels.heading = heading;
-			levels.themeTextures = Textures("theme", Levels);
-			levels.mapTextures = Textures("map", Levels);
-			levels.badgeTextures = Textures("badge", 3);
+			levels.themeTextures = Kit.Textures("theme", Levels);
+			levels.mapTextures = Kit.Textures("map", Levels);
+			levels.badgeTextures = Kit.Textures("badge", 3);
 			levels.mapBgTexture = Kit.Tex("mapBg");
 			levels.mapBgColor = new Color(0.2f, 0.2f, 0.2f, 1);
 			levels.borderColors = new Color[] {
@@ -204,8 +165,8 @@ namespace Example
 			levels.levelButtonPrefab = LevelButtonPrefab(prefabs.transform);
 			levels.fadeLabelPrefab = PopUpLabelPrefab(prefabs.transform);
 
-			ListenerButton<ButtonResponder>("Back", root, -430, 330, 140, 60, "Back").buttonNumber = 2;
-			ListenerButton<ButtonResponderDummyMaps>("MoreTracks", root, 0, -260, 360, 50, "More tracks soon").buttonNumber = Levels + 1;
+			Kit.ListenerButton<ButtonResponder>("Back", root, -430, 330, 140, 60, "Back").buttonNumber = 2;
+			Kit.ListenerButton<ButtonResponderDummyMaps>("MoreTracks", root, 0, -260, 360, 50, "More tracks soon").buttonNumber = Levels + 1;
 
 			levels.loadingBg = Loading(root).transform;
 
@@ -221,11 +182,11 @@ namespace Example
 
 		static RectTransform LevelButtonPrefab(Transform prefabs)
 		{
-			GameObject button = Box("LevelButton", prefabs, 0, 0, 400, 260);
+			GameObject button = Kit.Box("LevelButton", prefabs, 0, 0, 400, 260);
 			button.AddComponent<RawImage>().texture = Kit.Tex("levelFrame");
 			ButtonResponderLevels responder = button.AddComponent<ButtonResponderLevels>();
-			responder.mapIcon = Box("MapIcon", button.transform, 0, 10, 360, 200).AddComponent<RawImage>();
-			GameObject video = Box("WatchVideo", button.transform, 0, -110, 200, 40);
+			responder.mapIcon = Kit.Box("MapIcon", button.transform, 0, 10, 360, 200).AddComponent<RawImage>();
+			GameObject video = Kit.Box("WatchVideo", button.transform, 0, -110, 200, 40);
 			video.AddComponent<Image>();
 			responder.watchVideoButton = video.AddComponent<Button>();
 			Kit.Label("WatchVideoText", video.transform, "Watch video to unlock");
@@ -245,17 +206,6 @@ namespace Example
 
 		// ---- helpers ----
 
-		/// <summary>A root UI object centred on the screen (so child positions are screen pixels), inactive until built.</summary>
-		static GameObject Canvas(string name)
-		{
-			GameObject canvas = Kit.Obj(name);
-			canvas.SetActive(false);
-			RectTransform rect = canvas.AddComponent<RectTransform>();
-			rect.sizeDelta = new Vector2(Screen.width, Screen.height);
-			canvas.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-			return canvas;
-		}
-
 		/// <summary>An inactive holder whose children are prefabs (active themselves, so their clones are active).</summary>
 		static GameObject Holder(string name, Transform parent)
 		{
@@ -264,50 +214,17 @@ namespace Example
 			return holder;
 		}
 
-		static GameObject Box(string name, Transform parent, float x, float y, float width, float height)
-		{
-			GameObject go = Kit.Ui(name, parent, x, y);
-			go.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
-			return go;
-		}
-
 		static GameObject Loading(Transform parent)
 		{
-			GameObject loading = Box("Loading", parent, 0, 0, 1024, 768);
+			GameObject loading = Kit.Box("Loading", parent, 0, 0, 1024, 768);
 			loading.AddComponent<Image>().color = new Color(0, 0, 0, 0.8f);
 			Kit.Label("LoadingText", loading.transform, "Loading...");
-			GameObject spinner = Box("Spinner", loading.transform, 0, -80, 64, 64);
+			GameObject spinner = Kit.Box("Spinner", loading.transform, 0, -80, 64, 64);
 			spinner.AddComponent<RawImage>().texture = Kit.Tex("spinner");
 			spinner.AddComponent<RotateCircle>();
 			loading.SetActive(false);
 			return loading;
 		}
 
-		static Button UiButton(string name, Transform parent, float x, float y, string label, UnityAction action)
-		{
-			GameObject go = Box(name, parent, x, y, 240, 60);
-			go.AddComponent<Image>();
-			Button button = go.AddComponent<Button>();
-			button.onClick.AddListener(action);
-			Kit.Label(name + "Text", go.transform, label);
-			return button;
-		}
-
-		static T ListenerButton<T>(string name, Transform parent, float x, float y, float width, float height, string label) where T : ButtonListener
-		{
-			GameObject go = Box(name, parent, x, y, width, height);
-			go.AddComponent<RawImage>().texture = Kit.Tex(name);
-			T listener = go.AddComponent<T>();
-			Kit.Label(name + "Text", go.transform, label);
-			return listener;
-		}
-
-		static Texture[] Textures(string prefix, int count)
-		{
-			Texture[] textures = new Texture[count];
-			for (int i = 0; i < count; i++)
-				textures[i] = Kit.Tex(prefix + (i + 1));
-			return textures;
-		}
 	}
 }

@@ -19,27 +19,27 @@ namespace Example
 			Shop shop = Kit.Obj("Shop").AddComponent<Shop>();
 			shop.packCoins = (int[])PackCoins.Clone();
 
-			GameObject shopCanvas = Canvas("ShopCanvas");
+			GameObject shopCanvas = Kit.Canvas("ShopCanvas");
 			Transform s = shopCanvas.transform;
 			Text coins = Kit.Label("TotalCoins", s, "0");
 			coins.rectTransform.anchoredPosition = new Vector2(380, 340);
 			coins.fontSize = 30;
 			Kit.Label("ShopHeading", s, "Coin shop").rectTransform.anchoredPosition = new Vector2(380, 270);
 			for (int i = 1; i <= 4; i++)
-				ListenerButton<ButtonResponder_Shop>("Pack" + i, s, 400, 270 - 70 * i, 200, 60, PackCoins[i - 1] + " coins").buttonNumber = i;
-			ListenerButton<ButtonResponder_Shop>("ShopRemoveAds", s, 400, -80, 200, 60, "Remove ads").buttonNumber = 5;
+				Kit.ListenerButton<ButtonResponder_Shop>("Pack" + i, s, 400, 270 - 70 * i, 200, 60, PackCoins[i - 1] + " coins").buttonNumber = i;
+			Kit.ListenerButton<ButtonResponder_Shop>("ShopRemoveAds", s, 400, -80, 200, 60, "Remove ads").buttonNumber = 5;
 			RestoreInApp restore = Kit.Obj("RestoreInApp", s).AddComponent<RestoreInApp>();
-			UiButton("Restore", s, 400, -150, "Restore purchases", restore.ResorePurcheses);
-			ListenerButton<ButtonResponder>("ShopBack", s, -430, 330, 140, 60, "Back").buttonNumber = 2;
+			Kit.UiButton("Restore", s, 400, -150, "Restore purchases", restore.ResorePurcheses);
+			Kit.ListenerButton<ButtonResponder>("ShopBack", s, -430, 330, 140, 60, "Back").buttonNumber = 2;
 
 			// The garage's UI Text parts: the label prefab that AKLabel copies beside itself, and the
 			// rewarded-video offer of a locked car.
-			GameObject garageCanvas = Canvas("GarageCanvas");
+			GameObject garageCanvas = Kit.Canvas("GarageCanvas");
 			Transform g = garageCanvas.transform;
 			Text labelPrefab = Kit.Label("GarageLabel", g, "");
 			labelPrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 40);
 			labelPrefab.gameObject.SetActive(false);
-			GameObject video = Box("WatchVideo", g, -300, -200, 240, 50);
+			GameObject video = Kit.Box("WatchVideo", g, -300, -200, 240, 50);
 			video.AddComponent<Image>();
 			Button watchVideo = video.AddComponent<Button>();
 			Kit.Label("WatchVideoText", video.transform, "Watch video to unlock");
@@ -62,8 +62,8 @@ namespace Example
 			garage.currentColour = 1;
 			garage.currentTyre = 1;
 
-			Texture[] paints = Textures("paint", 8);
-			Texture[] tyres = Textures("tyre", 8);
+			Texture[] paints = Kit.Textures("paint", 8);
+			Texture[] tyres = Kit.Textures("tyre", 8);
 			garage.vehiclesArray = new Transform[Cars];
 			garage.vehiclesReflectonArray = new Transform[Cars];
 			for (int i = 1; i <= Cars; i++)
@@ -176,7 +176,7 @@ namespace Example
 		{
 			GUITexture tex = GuiTex(name, parent, x, y, 150, 50);
 			tex.gameObject.AddComponent<StaticAlertGUI>().button = type;
-			Zooming(tex);
+			Glowing(tex);
 			return tex;
 		}
 
@@ -192,49 +192,5 @@ namespace Example
 			tex.gameObject.AddComponent<ZoomingGUIButtons>().glowTexture = Kit.Tex(tex.name + "Glow");
 		}
 
-		static Texture[] Textures(string prefix, int count)
-		{
-			Texture[] textures = new Texture[count];
-			for (int i = 0; i < count; i++)
-				textures[i] = Kit.Tex(prefix + (i + 1));
-			return textures;
-		}
-
-		/// <summary>A root UI object centred on the screen (so child positions are pixels from the centre), inactive until built.</summary>
-		static GameObject Canvas(string name)
-		{
-			GameObject canvas = Kit.Obj(name);
-			canvas.SetActive(false);
-			RectTransform rect = canvas.AddComponent<RectTransform>();
-			rect.sizeDelta = new Vector2(Screen.width, Screen.height);
-			canvas.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-			return canvas;
-		}
-
-		static GameObject Box(string name, Transform parent, float x, float y, float width, float height)
-		{
-			GameObject go = Kit.Ui(name, parent, x, y);
-			go.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
-			return go;
-		}
-
-		static Button UiButton(string name, Transform parent, float x, float y, string label, UnityAction action)
-		{
-			GameObject go = Box(name, parent, x, y, 200, 60);
-			go.AddComponent<Image>();
-			Button button = go.AddComponent<Button>();
-			button.onClick.AddListener(action);
-			Kit.Label(name + "Text", go.transform, label);
-			return button;
-		}
-
-		static T ListenerButton<T>(string name, Transform parent, float x, float y, float width, float height, string label) where T : ButtonListener
-		{
-			GameObject go = Box(name, parent, x, y, width, height);
-			go.AddComponent<RawImage>().texture = Kit.Tex(name);
-			T listener = go.AddComponent<T>();
-			Kit.Label(name + "Text", go.transform, label);
-			return listener;
-		}
 	}
 }

@@ -38,6 +38,7 @@ public class ButtonResponderResume : ButtonListener {
 				} else {
 			blackBg.gameObject.active = false;
 						GamePlay.agent.isPaused = 0;
+			GamePlay.agent.ActiveCoinsImage (true); // Pausing hid the coins counter
 
 			if(AdsRemover.agent != null){
 				AdsRemover.agent.hideRemoveAdsButton();

@@ -20,6 +20,10 @@ public class Shop : MonoBehaviour {
 		if (requestedPack != 0 && JCBridge.inAppResponse == requestedPack) {
 			PlayerPrefs.SetInt ("totalCoins", PlayerPrefs.GetInt ("totalCoins") + packCoins [requestedPack - 1]);
 			print ("coin pack " + requestedPack + " paid: totalCoins " + PlayerPrefs.GetInt ("totalCoins"));
+			// The garage in this scene caches the coins it shows and sells with: bring it up to date.
+			VehicleDisplayRotation garage = FindObjectOfType<VehicleDisplayRotation> ();
+			if (garage != null)
+				garage.updateCash ();
 			JCBridge.inAppResponse = 0;
 			JCBridge.purchaseFlag = 0;
 		}
