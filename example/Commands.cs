@@ -95,6 +95,7 @@ namespace Example
 
 		/// <summary>The GUITexture or collider object that the held mouse went down on.</summary>
 		static GameObject held;
+		static Vector3 heldAt;
 
 		static string Hold(string name)
 		{
@@ -107,6 +108,7 @@ namespace Example
 			held = go.GetComponent<ButtonListener>() == null ? go : null;
 			if (held != null)
 				held.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+			heldAt = Input.mousePosition;
 			Engine.Frame();
 			return "holding " + name + " at " + Xy(Input.mousePosition);
 		}
@@ -116,6 +118,9 @@ namespace Example
 			Input.SetMouseButton(0, false);
 			if (held)
 				held.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+			// Released where it was pressed (not dragged off): Unity also sends OnMouseUpAsButton.
+			if (held && Input.mousePosition == heldAt)
+				held.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
 			held = null;
 			Engine.Frame();
 			Engine.Run(SettleFrames);
