@@ -1,0 +1,144 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class PromoTests
+	{
+		static readonly Vector3 Parked = new Vector3(3453, 3453, 3455);
+
+		static void Open(string scene = null)
+		{
+			// Statics Harness leaves: the shared id list and the ready handlers of earlier anchors.
+			AppPromoButton.splittedAppIDsArray = null;
+			typeof(AppPromoButton).GetField("adReadyEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			Harness.Open(scene);
+		}
+
+		/// <summary>The promo buttons of the live canvas (not of the prefab).</summary>
+		static AppPromoButton[] Buttons()
+		{
+			return Engine.AllGameObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<AppPromoButton>()).Where(b => b != null).ToArray();
+		}
+
+		static AppPromoButton Shown(string anchor)
+		{
+			Vector3 at = Harness.Find(anchor).transform.position;
+			return Buttons().SingleOrDefault(b => b.transform.position == at && b.transform.parent.position == at);
+		}
+
+		static Vector2 Size(GameObject go)
+		{
+			return go.GetComponent<RectTransform>().sizeDelta;
+		}
+
+		static int Count(System.Collections.Generic.Dictionary<string, int> counts, string app)
+		{
+			lock (PromoServer.requests)
+				return counts.TryGetValue(app, out int n) ? n : 0;
+		}
+
+		[Fact]
+		public void MenuPromoShowsAnAppAtTheAnchorAndItsClickOpensTheStorePage()
+		{
+			Open();
+			Engine.RunSeconds(3);
+			AppPromoButton shown = Shown("PromoAnchor");
+			Assert.NotNull(shown);
+			Assert.Equal(new Vector2(300, 150), Size(shown.transform.parent.gameObject));
+			Assert.Equal(new Vector2(200, 150), Size(shown.portraitButton));
+			Assert.Equal(new Vector2(300, 100), Size(shown.LandScapeButton));
+			Assert.True(shown.LandScapeButton.activeSelf);
+			Assert.False(shown.portraitButton.activeSelf);
+			Assert.Equal(1, PlayerPrefs.GetInt("IsNewAppIDRegistered"));
+			Assert.Equal(1, PlayerPrefs.GetInt("IsDeviceRegistered"));
+
+			Example.Commands.Run("click " + shown.LandScapeButton.name);
+			string app = shown.ClickedAppID;
+			Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=" + app }, Application.openedURLs);
+			Assert.Equal(1, Count(PromoServer.impressions, app));
+			Assert.Equal(1, Count(PromoServer.clicks, app));
+			Assert.Equal(1, Count(PromoServer.conversions, app));
+			Assert.Empty(Engine.exceptions);
+		}
+
+		[Fact]
+		public void EachButtonPicksAnotherAppAndTheGifFramesTakeTurnsEveryChangeAdAfterSeconds()
+		{
+			Open();
+			Engine.RunSeconds(3);
+			Assert.Equal(3, Buttons().Select(b => b.ClickedAppID).Distinct().Count());
+			Assert.Single(AppPromoButton.splittedAppIDsArray);
+			AppPromoButton first = Shown("PromoAnchor");
+			Engine.RunSeconds(10);
+			AppPromoButton second = Shown("PromoAnchor");
+			Assert.NotNull(second);
+			Assert.NotSame(first, second);
+			Assert.Equal(Parked, first.transform.position);
+			// The PNG app (portrait) has its picture but no GIF: its turn is skipped after a second.
+			Engine.RunSeconds(11);
+			Assert.Same(first, Shown("PromoAnchor"));
+			AppPromoButton png = Buttons().Single(b => b.isPortrait);
+			Assert.NotNull(png.RimagePortrait.texture);
+			Assert.Equal(new[] { 2, 1, 0 }, new[] { first, second, png }.Select(b => Count(PromoServer.impressions, b.ClickedAppID)));
+			Assert.Empty(Engine.exceptions);
+		}
+
+		[Theory]
+		[InlineData("0", "1", 0)] // app id refused: nothing saved, no device registration
+		[InlineData("1", "0", 1)] // ads disabled: the buttons are hidden
+		[InlineData("1", "\"1\"", 1)] // only a bare 1 enables ads
+		public void PromoChainStopsWhereTheServerDoesNotAnswer1(string registered, string enabled, int saved)
+		{
+			Open();
+			string host = Environment.GetEnvironmentVariable("WWW_HOST");
+			using (LoopbackPage server = new LoopbackPage(line => line.Contains("registernewappid") ? registered : line.Contains("getisadenabled") ? enabled : "1"))
+			{
+				Environment.SetEnvironmentVariable("WWW_HOST", server.url);
+				try { Engine.RunSeconds(2); }
+				finally { Environment.SetEnvironmentVariable("WWW_HOST", host); }
+				Assert.Equal(saved, PlayerPrefs.GetInt("IsNewAppIDRegistered"));
+				Assert.Equal(saved, PlayerPrefs.GetInt("IsDeviceRegistered"));
+				Assert.DoesNotContain(server.requests, r => r.Contains("getcategoryidfromourappid"));
+			}
+			Assert.Equal(3, Buttons().Length);
+			foreach (AppPromoButton b in Buttons())
+			{
+				Assert.Equal(Parked, b.transform.position);
+				Assert.Equal(saved == 0, b.LandScapeButton.activeSelf);
+				Assert.Equal(saved == 0, b.portraitButton.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void SavedRemoveAdsPurchaseStopsEveryPromoRequest()
+		{
+			Open();
+			PlayerPrefs.SetInt(AppPromoTransform.isInAppPurchased, 1);
+			Application.LoadLevel("MainMenu");
+			Example.Commands.FrameUntilLoaded("MainMenu");
+			Engine.RunSeconds(3);
+			lock (PromoServer.requests)
+				Assert.Empty(PromoServer.requests);
+			Assert.Equal(3, Buttons().Length);
+			Assert.All(Buttons(), b => Assert.Equal(Parked, b.transform.position));
+		}
+
+		[Fact]
+		public void PauseOverlayShowsThePromoAndResumeHidesIt()
+		{
+			Open("GamePlay");
+			Engine.RunSeconds(5);
+			Example.Commands.Run("click PauseButton");
+			Engine.RunSeconds(3);
+			Assert.NotNull(Shown("PausePromoAnchor"));
+			Example.Commands.Run("click ResumeButton");
+			Engine.RunSeconds(12);
+			Assert.Null(Shown("PausePromoAnchor"));
+			Assert.Empty(Engine.exceptions);
+		}
+	}
+}
