@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 
 namespace Tests
@@ -14,12 +15,19 @@ namespace Tests
 			JCBridge.inAppRequest = 0;
 			JCBridge.inAppResponse = 0;
 			JCBridge.purchaseFlag = 0;
-			// The promo cycle keeps its state in statics for the whole run, as a new process starts them.
+			// The game keeps some state in statics for the whole run: they start as in a new process.
 			AppPromoTransform.appPromoFramesStatic = null;
 			AppPromoTransform.ShowAdNumber = 2;
 			AppPromoTransform.isAdActive = true;
 			AppPromoTransform.isAdReadyStatic = false;
 			AppPromoTransform.hideAfterAdReady = false;
+			AppPromoButton.splittedAppIDsArray = null;
+			typeof(AppPromoButton).GetField("adReadyEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			StaticAlertGUI.currentAlert = 0;
+			OppTextureManager.textureNumber = 0;
+			OppTextureManager.targetOppOnScreen = 0;
+			Player.sideHitFlag = 0;
+			Player.opponentHitFlag = 0;
 			Example.Program.Open(scene);
 		}
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,9 +11,6 @@ namespace Tests
 
 		static void Open(string scene = null)
 		{
-			// Statics Harness leaves: the shared id list and the ready handlers of earlier anchors.
-			AppPromoButton.splittedAppIDsArray = null;
-			typeof(AppPromoButton).GetField("adReadyEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			Harness.Open(scene);
 		}
 

@@ -17,7 +17,12 @@ public class ButtonResponderLevels : ButtonListener {
 	int scrollFlag;
 
 	public override void OnStart () {
-		isLocked = buttonNumber != 1 && PlayerPrefs.GetInt (rankKey () + buttonNumber) == 0;
+		// Level 1 is always open, so its key is marked reached (-1) when still 0: RaceCompletedStats
+		// saves a podium rank only over -1 or a worse rank, and would never keep level 1's.
+		if (buttonNumber == 1 && PlayerPrefs.GetInt (rankKey () + 1) == 0) {
+			PlayerPrefs.SetInt (rankKey () + 1, -1);
+		}
+		isLocked = PlayerPrefs.GetInt (rankKey () + buttonNumber) == 0;
 		// The level unlocked by the last race stays locked until the strip has scrolled to it and
 		// LevelsManager.unlockFreshLevel opens it.
 		if (buttonNumber == PlayerPrefs.GetInt ("freshLevelUnlocked")) {
