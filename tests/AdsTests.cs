@@ -6,12 +6,6 @@ namespace Tests
 	/// <summary>Job 14: the ads that a race asks JCBridge for.</summary>
 	public class AdsTests
 	{
-		static void Run(params string[] commands)
-		{
-			foreach (string c in commands)
-				Example.Commands.Run(c);
-		}
-
 		static int Crashes() => Debug.logs.FindAll(l => l == "CrashedAlert").Count;
 
 		[Theory]
@@ -22,18 +16,18 @@ namespace Tests
 			Harness.Open();
 			PlayerPrefs.SetInt("adsRemoved", removed);
 			int ads = 1 - removed;
-			Run("click Rally", "click Level1", "wait 5");
+			Harness.Run("click Rally", "click Level1", "wait 5");
 			Assert.Equal(ads, PhoneAds.banners);
 			Assert.Equal(0, PhoneAds.interstitials);
 
-			Run("click PauseButton");
+			Harness.Run("click PauseButton");
 			Assert.Equal(1, GamePlay.agent.isPaused);
 			Assert.Equal(ads, PhoneAds.interstitials);
-			Run("click ResumeButton", "key Vertical 1", "key Horizontal 1", "wait 3", "key Horizontal 0", "wait 1");
+			Harness.Run("click ResumeButton", "key Vertical 1", "key Horizontal 1", "wait 3", "key Horizontal 0", "wait 1");
 			Assert.InRange(Crashes(), 1, 5);
 			Assert.Equal(ads * (1 + Crashes()), PhoneAds.interstitials);
 
-			Run("wait 90");
+			Harness.Run("wait 90");
 			Assert.True(Harness.Find("HeadingLabel").activeInHierarchy);
 			Assert.Equal(ads * (2 + Crashes()), PhoneAds.interstitials);
 			Assert.Equal(ads, PhoneAds.banners);
@@ -44,11 +38,11 @@ namespace Tests
 		public void RemovingAdsDuringAPauseStopsTheRaceInterstitials()
 		{
 			Harness.Open();
-			Run("click Rally", "click Level1", "wait 5", "click PauseButton");
+			Harness.Run("click Rally", "click Level1", "wait 5", "click PauseButton");
 			PhoneStore.MarkPaid(7);
-			Run("click PauseRemoveAds", "wait 1");
+			Harness.Run("click PauseRemoveAds", "wait 1");
 			Assert.Equal(1, PlayerPrefs.GetInt("adsRemoved"));
-			Run("click ResumeButton", "key Vertical 1", "key Horizontal 1", "wait 3");
+			Harness.Run("click ResumeButton", "key Vertical 1", "key Horizontal 1", "wait 3");
 			Assert.InRange(Crashes(), 1, 5);
 			Assert.Equal(1, PhoneAds.interstitials);
 		}

@@ -7,12 +7,6 @@ namespace Tests
 	/// <summary>Job 12: the garage (VehicleDisplayRotation and its GUITexture buttons) in the Shop scene.</summary>
 	public class GarageTests
 	{
-		static void Run(params string[] commands)
-		{
-			foreach (string c in commands)
-				Example.Commands.Run(c);
-		}
-
 		/// <summary>Opens the garage once (the first visit writes the defaults), saves the coins and one pref, and opens it again.</summary>
 		static void OpenGarage(int coins, string key = null, int value = 0)
 		{
@@ -48,17 +42,17 @@ namespace Tests
 			Assert.Equal(new[] { "45", "30", "20" }, Stats());
 			Assert.Equal("1000", Harness.Find("TotalCoins").GetComponent<Text>().text);
 
-			Run("click NextCar");
+			Harness.Run("click NextCar");
 			Assert.True(Active("Car2"));
 			Assert.Equal(new[] { "45", "25", "25" }, Stats());
 			Assert.True(Active("LockGroup"));
 			Assert.Equal("250", Label(4));
 			Assert.Equal(2, PlayerPrefs.GetInt("selectedCar"));
 
-			Run("click BuyCar");
+			Harness.Run("click BuyCar");
 			Assert.True(Active("AlertGroup"));
 			Assert.Equal("250", Label(3));
-			Run("click AlertBuy");
+			Harness.Run("click AlertBuy");
 			Assert.False(Active("AlertGroup"));
 			Assert.False(Active("LockGroup"));
 			Assert.Equal(1, PlayerPrefs.GetInt("vehicleStatus2"));
@@ -71,21 +65,21 @@ namespace Tests
 		public void LockedCarWithTooFewCoinsOffersOnlyTheCoinShop()
 		{
 			Harness.Open("Shop");
-			Run("click PreviousCar", "click NextCar", "click NextCar", "click NextCar", "click PreviousCar");
+			Harness.Run("click PreviousCar", "click NextCar", "click NextCar", "click NextCar", "click PreviousCar");
 			// Car 3, reloaded with its own stats and maximum (55 -> marker at 100 + 200 x 55 / 100).
 			Assert.True(Active("Car3"));
 			Assert.Equal(new[] { "45", "35", "30" }, Stats());
 			Assert.Equal(210, Inset("SpeedMaxLine").x);
 			Assert.Equal("500", Label(4));
 
-			Run("click BuyCar");
+			Harness.Run("click BuyCar");
 			Assert.Equal(8, StaticAlertGUI.currentAlert);
 			Assert.False(Harness.Find("AlertBuy").GetComponent<GUITexture>().enabled);
 			Assert.True(Harness.Find("AlertGetCoins").GetComponent<GUITexture>().enabled);
-			Run("click AlertBuy");
+			Harness.Run("click AlertBuy");
 			Assert.Equal(0, PlayerPrefs.GetInt("vehicleStatus3"));
 			int loads = Example.Scenes.Loads;
-			Run("click AlertGetCoins");
+			Harness.Run("click AlertGetCoins");
 			Assert.Equal(loads + 1, Example.Scenes.Loads);
 			Assert.Equal("Shop", Application.loadedLevelName);
 			Assert.Empty(Engine.exceptions);
@@ -99,16 +93,16 @@ namespace Tests
 			OpenGarage(5000);
 			string name = kind.ToLower();
 			string shownOn = kind == "Paint" ? "Car1" : "Wheel1";
-			Run("click " + kind + "2");
+			Harness.Run("click " + kind + "2");
 			Assert.False(Active("AlertGroup"));
 			Assert.Equal(2, PlayerPrefs.GetInt("selected" + key + "1"));
 			Assert.Equal(name + "2", Harness.Find(shownOn).GetComponent<Renderer>().material.mainTexture.name);
 
-			Run("click " + kind + n);
+			Harness.Run("click " + kind + n);
 			Assert.True(Active("AlertGroup"));
 			Assert.Equal(price.ToString(), Label(3));
 			Assert.Equal(name + n, Harness.Find(shownOn).GetComponent<Renderer>().material.mainTexture.name);
-			Run(confirm ? "click AlertBuy" : "click AlertCancel");
+			Harness.Run(confirm ? "click AlertBuy" : "click AlertCancel");
 			int kept = confirm ? n : 2;
 			Assert.False(Active("AlertGroup"));
 			Assert.Equal(confirm ? 1 : 0, PlayerPrefs.GetInt(name + "Status1_" + n));
@@ -125,12 +119,12 @@ namespace Tests
 		public void SpeedUpgradePriceGrowsEachStepAndStopsAtTheMaximum(int speed, int coins, int price)
 		{
 			OpenGarage(coins, "speedPercent1", speed);
-			Run("click UpgradeSpeed");
+			Harness.Run("click UpgradeSpeed");
 			Assert.Equal(price != -1, Active("AlertGroup"));
 			Assert.Equal(price > 0 ? 4 : price == 0 ? 8 : 0, StaticAlertGUI.currentAlert);
 			if (price > 0)
 				Assert.Equal(price.ToString(), Label(3));
-			Run("click AlertBuy");
+			Harness.Run("click AlertBuy");
 			int now = price > 0 ? speed + 5 : speed;
 			Assert.Equal(now, PlayerPrefs.GetInt("speedPercent1"));
 			Assert.Equal(price > 0 ? coins - price : coins, PlayerPrefs.GetInt("totalCoins"));
@@ -143,13 +137,13 @@ namespace Tests
 		{
 			Harness.Open("Shop");
 			GameObject table = Harness.Find("CarDisplay");
-			Run("hold CarDisplay", "drag -40 0");
+			Harness.Run("hold CarDisplay", "drag -40 0");
 			Assert.Equal(8, table.transform.eulerAngles.y, 3);
 			Input.mousePosition += new Vector3(-100, 0, 0);
 			table.SendMessage("OnMouseDrag");
 			Assert.Equal(13, table.transform.eulerAngles.y, 3);
 
-			Run("drag 0 40", "release", "wait 2");
+			Harness.Run("drag 0 40", "release", "wait 2");
 			Assert.Equal(10, SmoothFollowCopy.zCor, 3);
 			Assert.InRange(Harness.Find("GarageCamera").transform.position.z, -10.05f, -9.95f);
 		}
@@ -158,15 +152,15 @@ namespace Tests
 		public void PressedButtonsShrinkByFiveAndAHalfPercentAndPromptButtonsGlow()
 		{
 			Harness.Open("Shop");
-			Run("hold Tyre2");
+			Harness.Run("hold Tyre2");
 			Rect pressed = Inset("Tyre2");
 			Assert.Equal(37.8f, pressed.width, 3);
 			Assert.Equal(147.1f, pressed.x, 3);
-			Run("release");
+			Harness.Run("release");
 			Assert.Equal(new Rect(146, 15, 40, 40), Inset("Tyre2"));
-			Run("click NextCar", "click BuyCar", "hold AlertCancel");
+			Harness.Run("click NextCar", "click BuyCar", "hold AlertCancel");
 			Assert.Equal("AlertCancelGlow", Harness.Find("AlertCancel").GetComponent<GUITexture>().texture.name);
-			Run("release");
+			Harness.Run("release");
 			Assert.Equal("AlertCancel", Harness.Find("AlertCancel").GetComponent<GUITexture>().texture.name);
 			Assert.False(Active("AlertGroup"));
 		}
@@ -178,7 +172,7 @@ namespace Tests
 		{
 			Harness.Open("Shop");
 			Harness.Find("GarageBack").GetComponent<GarageButton>().number = to;
-			Run("click GarageBack");
+			Harness.Run("click GarageBack");
 			Assert.Equal(scene, Application.loadedLevelName);
 			Assert.Empty(Engine.exceptions);
 		}

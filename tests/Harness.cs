@@ -31,6 +31,23 @@ namespace Tests
 			Example.Program.Open(scene);
 		}
 
+		/// <summary>Opens the game, saves the prefs (key, value pairs) and loads the scene, as a player who had them reaches it.</summary>
+		public static void Load(string scene, params string[] prefs)
+		{
+			Open();
+			for (int i = 0; i < prefs.Length; i += 2)
+				PlayerPrefs.SetInt(prefs[i], int.Parse(prefs[i + 1]));
+			Application.LoadLevel(scene);
+			Example.Commands.FrameUntilLoaded(scene);
+		}
+
+		/// <summary>Types the commands into the start, one after another.</summary>
+		public static void Run(params string[] commands)
+		{
+			foreach (string c in commands)
+				Example.Commands.Run(c);
+		}
+
 		/// <summary>The live object of that name, active or not.</summary>
 		public static GameObject Find(string name)
 		{

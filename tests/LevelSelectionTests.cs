@@ -1,3 +1,4 @@
+using System.Linq;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,12 +15,7 @@ namespace Tests
 
 		static void Open(int gameType, params string[] prefs)
 		{
-			Harness.Open();
-			PlayerPrefs.SetInt("gameType", gameType);
-			for (int i = 0; i < prefs.Length; i += 2)
-				PlayerPrefs.SetInt(prefs[i], int.Parse(prefs[i + 1]));
-			Application.LoadLevel("LevelSelection");
-			Commands.FrameUntilLoaded("LevelSelection");
+			Harness.Load("LevelSelection", prefs.Prepend(gameType.ToString()).Prepend("gameType").ToArray());
 		}
 
 		[Fact]

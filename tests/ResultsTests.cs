@@ -1,3 +1,4 @@
+using System.Linq;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,12 +16,7 @@ namespace Tests
 		/// <summary>Picks level 1 of that mode on the level strip (after the given prefs) and runs past the countdown.</summary>
 		static void Race(int gameType, params string[] prefs)
 		{
-			Harness.Open();
-			PlayerPrefs.SetInt("gameType", gameType);
-			for (int i = 0; i < prefs.Length; i += 2)
-				PlayerPrefs.SetInt(prefs[i], int.Parse(prefs[i + 1]));
-			Application.LoadLevel("LevelSelection");
-			Commands.FrameUntilLoaded("LevelSelection");
+			Harness.Load("LevelSelection", prefs.Prepend(gameType.ToString()).Prepend("gameType").ToArray());
 			Commands.Run("click Level1");
 			Engine.RunSeconds(5);
 		}

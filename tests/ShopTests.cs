@@ -7,29 +7,23 @@ namespace Tests
 	/// <summary>Job 13: coin packs, remove ads and restore through JCBridge and the store stand-in.</summary>
 	public class ShopTests
 	{
-		static void Run(params string[] commands)
-		{
-			foreach (string c in commands)
-				Example.Commands.Run(c);
-		}
-
 		static bool Active(string name) => Harness.Find(name).activeSelf;
 
 		[Fact]
 		public void CoinPackDimsTheShopUntilTheStoreAnswersUnpaid()
 		{
 			Harness.Open("Shop");
-			Run("click Pack1");
+			Harness.Run("click Pack1");
 			Assert.True(Active("BlackBg"));
 			// The shop's buttons wait while the store answers.
-			Run("click Pack2");
+			Harness.Run("click Pack2");
 			Assert.DoesNotContain("inApp request 2", Debug.logs);
-			Run("wait 1");
+			Harness.Run("wait 1");
 			Assert.Contains("inApp response -1", Debug.logs);
 			Assert.False(Active("BlackBg"));
 			Assert.Equal(0, JCBridge.purchaseFlag);
 			Assert.Equal(0, PlayerPrefs.GetInt("totalCoins"));
-			Run("click Pack2");
+			Harness.Run("click Pack2");
 			Assert.Contains("inApp request 2", Debug.logs);
 			Assert.Empty(Engine.exceptions);
 		}
@@ -41,12 +35,12 @@ namespace Tests
 		{
 			Harness.Open("Shop");
 			PhoneStore.MarkPaid(pack);
-			Run("click Pack" + pack, "wait 1");
+			Harness.Run("click Pack" + pack, "wait 1");
 			Assert.Equal(coins, PlayerPrefs.GetInt("totalCoins"));
 			Assert.Equal(coins.ToString(), Harness.Find("TotalCoins").GetComponent<Text>().text);
 			Assert.False(Active("BlackBg"));
 			// The garage sells with the new coins at once (prompt 1, not 8).
-			Run("click NextCar", "click BuyCar");
+			Harness.Run("click NextCar", "click BuyCar");
 			Assert.Equal(1, StaticAlertGUI.currentAlert);
 		}
 
@@ -59,9 +53,9 @@ namespace Tests
 			Assert.True(Active("RemoveAds"));
 			if (paid)
 				PhoneStore.MarkPaid(7);
-			Run("click RemoveAds");
+			Harness.Run("click RemoveAds");
 			Assert.True(Active("BlackBg"));
-			Run("wait 1");
+			Harness.Run("wait 1");
 			Assert.False(Active("BlackBg"));
 			Assert.Equal(paid ? 1 : 0, PlayerPrefs.GetInt("adsRemoved"));
 			Assert.Equal(paid ? 1 : 0, PlayerPrefs.GetInt("isInAppPurchased_RomoveAds_AppPromo"));
@@ -77,7 +71,7 @@ namespace Tests
 			Harness.Open("Shop");
 			if (owned)
 				PhoneStore.MarkOwned(7);
-			Run("click Restore");
+			Harness.Run("click Restore");
 			Assert.Equal(owned ? 1 : 0, PlayerPrefs.GetInt("adsRemoved"));
 			Assert.Equal(0, JCBridge.inAppResponse);
 			Assert.Equal(0, PlayerPrefs.GetInt("totalCoins"));
