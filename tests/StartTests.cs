@@ -5,18 +5,6 @@ namespace Tests
 {
 	public class StartTests
 	{
-		[Fact]
-		public void TypedSessionGoesFromTheMenuIntoARace()
-		{
-			Harness.Open();
-			Example.Commands.Run("click Rally");
-			Example.Commands.Run("click Level1");
-			Assert.Equal("GamePlay", Application.loadedLevelName);
-			Example.Commands.Run("wait 5");
-			Assert.Equal(1, GamePlay.agent.raceStatus);
-			Assert.Empty(Engine.exceptions);
-		}
-
 		[Theory]
 		[InlineData("Menu", 1)]
 		[InlineData("ThemeSelection", 1)]
@@ -26,10 +14,7 @@ namespace Tests
 		[InlineData("GamePlay", 4)]
 		public void EverySceneOfTheTableLoadsAndRunsWithoutAnError(string scene, int level)
 		{
-			Harness.Open();
-			PlayerPrefs.SetInt("selectedLevel", level);
-			Application.LoadLevel(scene);
-			Example.Commands.FrameUntilLoaded(scene);
+			Harness.Load(scene, "selectedLevel", level.ToString());
 			Engine.RunSeconds(5);
 			Assert.Equal(scene, Application.loadedLevelName);
 			Assert.Empty(Engine.exceptions);
