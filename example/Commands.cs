@@ -280,17 +280,13 @@ namespace Example
 			return slash < 0 ? path : path.Substring(slash + 1);
 		}
 
-		/// <summary>First object named NAME (exact, then ignoring case); active ones only if asked, an interactable Button first.</summary>
+		/// <summary>First object named NAME; active ones only if asked, an interactable Button first.</summary>
 		static GameObject Find(string name, bool activeOnly)
 		{
 			List<GameObject> matches = new List<GameObject>();
 			foreach (GameObject go in Engine.AllGameObjects())
 				if (go != null && (!activeOnly || go.activeInHierarchy) && go.name == name)
 					matches.Add(go);
-			if (matches.Count == 0)
-				foreach (GameObject go in Engine.AllGameObjects())
-					if (go != null && (!activeOnly || go.activeInHierarchy) && string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase))
-						matches.Add(go);
 			foreach (GameObject go in matches)
 			{
 				Button b = go.GetComponent<Button>();

@@ -46,10 +46,6 @@ public class ButtonResponderLevels : ButtonListener {
 	}
 
 	public override void OnButtonClicked () {
-		respondToButtonClick ();
-	}
-
-	void respondToButtonClick () {
 		if (LevelsManager.agent.animationFlag == 1 || JCBridge.purchaseFlag == 1) {
 			return;
 		}

@@ -40,44 +40,40 @@ public class GarageButton : MonoBehaviour
 
     public virtual void Update()
     {
-        // The picked paint and tyre dress the car on show and carry the border of the open tab.
-        // Once owned (at once, or after the prompt sold it) the pick is saved as the car's own.
-        // A cancelled prompt or another car changes the picks, and this follows.
-        int car = VehicleDisplayRotation.targetDisplayedCar;
-        bool promptOpen = garage.alertGroup.gameObject.activeSelf;
         if (button == ButtonType.Paint && VehicleDisplayRotation.selectedColour == number)
         {
-            VehicleTextureLinks links = shownCar();
-            if (links != null)
-            {
-                links.targetTexture = number;
-            }
-            if (VehicleDisplayRotation.currentSelectedItem == 2)
-            {
-                VehicleDisplayRotation.colourBorderPosition = insetPosition;
-            }
-            if (!promptOpen && garage.currentColour != number && PlayerPrefs.GetInt(string.Format("paintStatus{0:F0}_{1:F0}", car, number)) == 1)
-            {
-                PlayerPrefs.SetInt(string.Format("selectedColour{0:F0}", car), number);
-                garage.currentColour = number;
-            }
+            follow(2, "paintStatus", "selectedColour", ref garage.currentColour);
         }
         if (button == ButtonType.Tyre && VehicleDisplayRotation.selectedTyre == number)
         {
-            VehicleTextureLinks links = shownCar();
-            if (links != null)
-            {
-                links.targetTyre = number;
-            }
-            if (VehicleDisplayRotation.currentSelectedItem == 3)
-            {
-                VehicleDisplayRotation.colourBorderPosition = insetPosition;
-            }
-            if (!promptOpen && garage.currentTyre != number && PlayerPrefs.GetInt(string.Format("tyreStatus{0:F0}_{1:F0}", car, number)) == 1)
-            {
-                PlayerPrefs.SetInt(string.Format("selectedTyre{0:F0}", car), number);
-                garage.currentTyre = number;
-            }
+            follow(3, "tyreStatus", "selectedTyre", ref garage.currentTyre);
+        }
+    }
+
+    // The picked paint or tyre (tab 2 or 3) dresses the car on show and carries the border of the
+    // open tab. Once owned (at once, or after the prompt sold it) the pick is saved as the car's
+    // own. A cancelled prompt or another car changes the picks, and this follows.
+    private void follow(int tab, string statusKey, string savedKey, ref int current)
+    {
+        int car = VehicleDisplayRotation.targetDisplayedCar;
+        VehicleTextureLinks links = VehicleDisplayRotation.currentUpperTransform == null ? null :
+            VehicleDisplayRotation.currentUpperTransform.GetComponentInChildren<VehicleTextureLinks>();
+        if (links != null && tab == 2)
+        {
+            links.targetTexture = number;
+        }
+        if (links != null && tab == 3)
+        {
+            links.targetTyre = number;
+        }
+        if (VehicleDisplayRotation.currentSelectedItem == tab)
+        {
+            VehicleDisplayRotation.colourBorderPosition = insetPosition;
+        }
+        if (!garage.alertGroup.gameObject.activeSelf && current != number && PlayerPrefs.GetInt(string.Format("{0}{1:F0}_{2:F0}", statusKey, car, number)) == 1)
+        {
+            PlayerPrefs.SetInt(string.Format("{0}{1:F0}", savedKey, car), number);
+            current = number;
         }
     }
 
@@ -155,14 +151,5 @@ public class GarageButton : MonoBehaviour
         {
             garage.showAlert(5);
         }
-    }
-
-    private VehicleTextureLinks shownCar()
-    {
-        if (VehicleDisplayRotation.currentUpperTransform == null)
-        {
-            return null;
-        }
-        return VehicleDisplayRotation.currentUpperTransform.GetComponentInChildren<VehicleTextureLinks>();
     }
 }

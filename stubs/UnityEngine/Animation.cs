@@ -45,6 +45,5 @@ namespace UnityEngine
 	{
 		public bool inPlayback { get; private set; }
 		public void StartPlayback() { inPlayback = true; }
-		public void StopPlayback() { inPlayback = false; }
 	}
 }

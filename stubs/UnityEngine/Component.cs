@@ -21,9 +21,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => owner.GetComponent(type);
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
 		public Component GetComponentInChildren(Type type) => owner.GetComponentInChildren(type);
-		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
 
 		public void SendMessage(string methodName) => owner.SendMessage(methodName);
@@ -150,6 +148,5 @@ namespace UnityEngine.EventSystems
 		protected virtual void OnDisable() { }
 		protected virtual void OnDestroy() { }
 		public virtual bool IsActive() => isActiveAndEnabled;
-		public bool IsDestroyed() => destroyed;
 	}
 }

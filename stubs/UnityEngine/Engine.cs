@@ -47,11 +47,8 @@ namespace UnityEngine
 						Call(b, "Start");
 					}
 			}
-			Behaviour[] all = behaviours.ToArray();
-			foreach (Behaviour b in all)
+			foreach (Behaviour b in behaviours.ToArray())
 				if (b.started && b.isActiveAndEnabled) Call(b, "Update");
-			foreach (Behaviour b in all)
-				if (b.started && b.isActiveAndEnabled) Call(b, "LateUpdate");
 			foreach (Coroutine c in coroutines.ToArray())
 				c.Resume();
 			RunInvokes();
@@ -238,7 +235,6 @@ namespace UnityEngine
 		public static float time => (float)gameTime;
 		internal static double timeAsDouble => gameTime;
 		public static float deltaTime => (float)(step * scale);
-		public static float unscaledDeltaTime => (float)step;
 		public static float realtimeSinceStartup => (float)realTime;
 		public static int frameCount => Engine.frameCount;
 

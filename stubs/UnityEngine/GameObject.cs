@@ -171,9 +171,5 @@ namespace UnityEngine
 		// ---- find (active objects only) ----
 		public static GameObject Find(string name) =>
 			Engine.gameObjects.FirstOrDefault(go => !go.destroyed && go.name == name && go.activeInHierarchy);
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject[] FindGameObjectsWithTag(string tag) =>
-			Engine.gameObjects.Where(go => !go.destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
 	}
 }

@@ -7,9 +7,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -26,7 +24,6 @@ namespace UnityEngine
 		public static Vector3 acceleration { get; set; }
 
 		public static void SetMouseButton(int button, bool held) => mouseHeld[button] = held;
-		public static bool GetMouseButton(int button) => mouseHeld[button];
 		public static bool GetMouseButtonDown(int button) => mouseDown[button];
 		public static bool GetMouseButtonUp(int button) => mouseUp[button];
 
@@ -34,7 +31,6 @@ namespace UnityEngine
 		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
 
 		public static void SetButton(string buttonName, bool held) => buttonHeld[buttonName] = held;
-		public static bool GetButton(string buttonName) => ButtonHeld(buttonName);
 		public static bool GetButtonDown(string buttonName) => buttonDown.Contains(buttonName);
 		public static bool GetButtonUp(string buttonName) => buttonUp.Contains(buttonName);
 		static bool ButtonHeld(string name) => (buttonHeld.TryGetValue(name, out bool h) && h) || (name == "Fire1" && mouseHeld[0]);

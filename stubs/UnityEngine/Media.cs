@@ -43,7 +43,6 @@ namespace UnityEngine
 			}
 			set { shared = value; }
 		}
-		public Material sharedMaterial { get { return shared; } set { shared = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -119,7 +118,6 @@ namespace UnityEngine
 	public class Font : Object
 	{
 		public Font() { }
-		public Font(string name) { this.name = name; }
 	}
 
 	public class Camera : Behaviour

@@ -26,7 +26,6 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
-		public int GetInstanceID() => GetHashCode();
 
 		// ---- Instantiate ----
 		public static Object Instantiate(Object original) => Clone(original, null, false, null);
@@ -189,10 +188,6 @@ namespace UnityEngine
 		{
 			if (IsNull(obj)) return;
 			Engine.ScheduleDestroy(obj, Time.timeAsDouble + t);
-		}
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsNull(obj)) Engine.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)

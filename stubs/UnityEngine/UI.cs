@@ -14,7 +14,6 @@ namespace UnityEngine.UI
 		public Color32 color;
 		public Vector2 uv0;
 
-		public static UIVertex simpleVert = new UIVertex { color = new Color32(255, 255, 255, 255) };
 	}
 
 	public class VertexHelper
@@ -23,7 +22,6 @@ namespace UnityEngine.UI
 		readonly List<int> indices = new List<int>();
 
 		public int currentVertCount { get { return verts.Count; } }
-		public int currentIndexCount { get { return indices.Count; } }
 
 		public void Clear() { verts.Clear(); indices.Clear(); }
 		public void AddVert(UIVertex v) { verts.Add(v); }

@@ -60,15 +60,6 @@ public class iTween : MonoBehaviour
 		return Live ().Count;
 	}
 
-	public static int Count (GameObject target)
-	{
-		int n = 0;
-		foreach (iTween t in Live ())
-			if (t.gameObject == target)
-				n++;
-		return n;
-	}
-
 	static List<iTween> Live ()
 	{
 		running.RemoveAll (t => t == null || t.finished);
@@ -161,7 +152,7 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>Eased fraction (0 at t = 0, 1 at t = 1; back and elastic overshoot in between).</summary>
-	public static float Ease (EaseType type, float t)
+	static float Ease (EaseType type, float t)
 	{
 		const float s = 1.70158f;
 		switch (type) {
