@@ -97,6 +97,27 @@ namespace Tests
 			Assert.Empty(Engine.exceptions);
 		}
 
+		[Fact]
+		public void WinningTheLastLevelEndsTheStripScrollInTheAllLevelsBranch()
+		{
+			Harness.Load("LevelSelection", "gameType", "2", "CheckpointLevelRank1", "1", "CheckpointLevelRank2", "1", "CheckpointLevelRank3", "1",
+				"CheckpointLevelRank4", "1", "CheckpointLevelRank5", "1", "CheckpointLevelRank6", "1", "CheckpointLevelRank7", "1", "CheckpointLevelRank8", "-1");
+			Commands.Run("click Level8");
+			Engine.RunSeconds(5);
+			Finish(true);
+			Assert.Equal(9, PlayerPrefs.GetInt("freshLevelUnlocked"));
+			Application.LoadLevel("LevelSelection");
+			Commands.FrameUntilLoaded("LevelSelection");
+			Assert.Equal(1, LevelsManager.agent.animationFlag);
+			Engine.RunSeconds(2);
+			Assert.Contains("UnlockAllLevelssssss", Debug.logs);
+			Assert.Equal(0, LevelsManager.agent.animationFlag);
+			Assert.Equal(0, PlayerPrefs.GetInt("freshLevelUnlocked"));
+			Commands.Run("click Level8");
+			Assert.Equal("GamePlay", Application.loadedLevelName);
+			Assert.Empty(Engine.exceptions);
+		}
+
 		[Theory]
 		[InlineData(4, "Results", 9)]
 		[InlineData(2, "FUEL LOW", 10)]

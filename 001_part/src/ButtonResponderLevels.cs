@@ -29,6 +29,11 @@ public class ButtonResponderLevels : ButtonListener {
 			isLocked = true;
 			LevelsManager.agent.animationFlag = 1;
 			scrollFlag = 1;
+		} else if (buttonNumber == LevelsManager.agent.mapTextures.Length && PlayerPrefs.GetInt ("freshLevelUnlocked") > buttonNumber) {
+			// The last level was won: no button is fresh, so the last one starts the scroll, which
+			// ends in unlockFreshLevel's "all levels" branch and clears the flag.
+			LevelsManager.agent.animationFlag = 1;
+			scrollFlag = 1;
 		}
 		if (isLocked) {
 			mapIcon.texture = LevelsManager.agent.lockTexture;

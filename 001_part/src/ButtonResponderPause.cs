@@ -79,7 +79,7 @@ public class ButtonResponderPause : ButtonListener {
 		// animations.
 		GamePlay.agent.isPaused = 1; // isPaused check to stop score and all 3D objects movements
 		
-		if(iTween.Count() > 0){
+		if(iTween.Count(gameObject) > 0){
 			iTween.Pause(); // If any iTween animation is running then pause it
 		}
 		if(AdsRemover.agent != null){

@@ -43,7 +43,7 @@ public class ButtonResponderResume : ButtonListener {
 			if(AdsRemover.agent != null){
 				AdsRemover.agent.hideRemoveAdsButton();
 			}
-						if(iTween.Count() > 0){
+						if(iTween.Count(gameObject) > 0){
 			iTween.Resume();
 			}
 		}

@@ -55,9 +55,10 @@ public class iTween : MonoBehaviour
 			t.paused = false;
 	}
 
-	public static int Count ()
+	/// <summary>The running tweens on that object.</summary>
+	public static int Count (GameObject target)
 	{
-		return Live ().Count;
+		return Live ().FindAll (t => t.gameObject == target).Count;
 	}
 
 	static List<iTween> Live ()
