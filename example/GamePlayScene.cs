@@ -138,7 +138,7 @@ namespace Example
 			countDown.maxValue = 3;
 			countDown.signal = signal.transform;
 
-			// Pause and the pause overlay (resume, remove ads and the promo banner anchor).
+			// Pause and the pause overlay (resume and remove ads; the kept promo canvas shows its banner at its pause anchor).
 			GameObject overlay = Kit.Box("PauseOverlay", h, 0, 0, 1024, 768);
 			overlay.AddComponent<Image>().color = new Color(0, 0, 0, 0.7f);
 			GameObject pausePanel = Kit.Box("PausePanel", overlay.transform, 0, 60, 420, 300);
@@ -149,11 +149,6 @@ namespace Example
 			resume.blackBg = overlay.transform;
 			resume.audioListener = listener;
 			Listener<ButtonResponder_Shop>("PauseRemoveAds", pausePanel.transform, 0, -90, 220, 60, "Remove Ads").buttonNumber = 5;
-			AppPromoTransform promo = Kit.Box("PausePromoAnchor", overlay.transform, 0, -250, 300, 150).AddComponent<AppPromoTransform>();
-			promo.appPromoCanvasGameObject = Kit.PromoCanvas(p);
-			promo.isAndroid = true;
-			promo.AppID = MenuScenes.PromoAppID;
-			promo.changeAdAfterSeconds = 10;
 			overlay.SetActive(false);
 			ButtonResponderPause pause = Listener<ButtonResponderPause>("PauseButton", h, -460, 320, 80, 80, "II");
 			pause.pauseAlert = pausePanel.transform;
@@ -469,8 +464,6 @@ namespace Example
 			}
 			return road.transform;
 		}
-
-		// ---- the promo canvas that the pause overlay's anchor shows ----
 
 		// ---- helpers ----
 

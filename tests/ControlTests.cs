@@ -122,7 +122,6 @@ namespace Tests
 			Assert.Equal(0, G.isPaused);
 			Assert.False(Active("PauseOverlay"));
 			Assert.False(Active("RemoveAds"));
-			Assert.All(AppPromoTransform.appPromoFramesStatic, f => Assert.Equal(3453f, f.transform.localPosition.x));
 			Race.Run("wait 1");
 			Assert.True(P.distance > distance);
 			Assert.Equal(10, probe.transform.position.x);

@@ -124,16 +124,26 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PauseOverlayShowsThePromoAndResumeHidesIt()
+		public void EveryPauseShowsAPromoAtThePauseAnchorAndTheMenuBannerComesBack()
 		{
-			Open("GamePlay");
-			Engine.RunSeconds(5);
-			Example.Commands.Run("click PauseButton");
-			Engine.RunSeconds(3);
-			Assert.NotNull(Shown("PausePromoAnchor"));
-			Example.Commands.Run("click ResumeButton");
-			Engine.RunSeconds(12);
-			Assert.Null(Shown("PausePromoAnchor"));
+			Open();
+			Harness.Run("wait 3", "click Rally", "click Level1", "wait 4");
+			for (int pause = 0; pause < 2; pause++)
+			{
+				Harness.Run("click PauseButton", "wait 2");
+				Assert.NotNull(Shown("PauseAdAnchor"));
+				Harness.Run("click ResumeButton", "wait 1");
+				Assert.All(Buttons(), b => Assert.True(b.transform.position.x > 3000));
+			}
+			Harness.Run("key Vertical 1", "wait 45", "click ResultsMenu", "wait 4");
+			AppPromoButton shown = Shown("PromoAnchor");
+			Assert.NotNull(shown);
+			Harness.Run("wait 10");
+			AppPromoButton next = Shown("PromoAnchor");
+			Assert.NotNull(next);
+			Assert.NotSame(shown, next);
+			Example.Commands.Run("click " + next.LandScapeButton.name);
+			Assert.Equal("https://play.google.com/store/apps/details?id=" + next.ClickedAppID, Application.openedURLs.Last());
 			Assert.Empty(Engine.exceptions);
 		}
 	}

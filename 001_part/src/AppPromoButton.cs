@@ -170,9 +170,9 @@ public class AppPromoButton : MonoBehaviour
                 {
                     portraitButton.SetActive(false);
                     LandScapeButton.SetActive(true);
-                    // This raises an exception if no handler is subscribed. GifReady checks for
-                    // null first.
-                    adReadyEvent(adNumber);
+                    // As in GifReady: no anchor may be listening (the canvas shows the pause promo).
+                    if (adReadyEvent != null)
+                        adReadyEvent(adNumber);
                     // Turning the parent off and back on refreshes its layout with the new size
                     // and texture.
                     this.gameObject.transform.parent.gameObject.SetActive(false);
@@ -184,7 +184,8 @@ public class AppPromoButton : MonoBehaviour
                     this.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(this.transform.parent.GetComponent<RectTransform>().sizeDelta.x - (this.transform.parent.GetComponent<RectTransform>().sizeDelta.x / 3), this.transform.parent.GetComponent<RectTransform>().sizeDelta.y);
                     portraitButton.SetActive(true);
                     LandScapeButton.SetActive(false);
-                    adReadyEvent(adNumber);
+                    if (adReadyEvent != null)
+                        adReadyEvent(adNumber);
                     this.gameObject.transform.parent.gameObject.SetActive(false);
                     this.gameObject.transform.parent.gameObject.SetActive(true);
                 }

@@ -66,7 +66,7 @@ public class AppPromoCanvas : MonoBehaviour {
         if (instance)
             return instance.gamePauseTransform;
         else
-            return instance.gamePauseTransform;
+            return null; // No canvas yet (made 0.3 s into the first scene): ShowAdStatic shows nothing
     }
     public static Transform getWinScreenAdTransform() {
         if (instance)

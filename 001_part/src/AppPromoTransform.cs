@@ -116,6 +116,10 @@ public class AppPromoTransform : MonoBehaviour
 			}
 		}
 		else {
+			// A resume leaves the kept canvas off and its rotation to the canvas: both come back to
+			// this anchor.
+			AppPromoCanvas.instance.gameObject.SetActive(true);
+			showAd();
 			// On later loads, shows the current slot straight away if either orientation already
 			// has a texture, instead of waiting for the load event.
 			if (   appPromoFramesStatic[ShowAdNumber].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScape.texture != null ||

@@ -86,6 +86,7 @@ public class ButtonResponderPause : ButtonListener {
 			AdsRemover.agent.showRemoveAdsButton();
 			AdsRemover.agent.setMovingTextYPosition(Screen.height * 0.12f);
 		}
+		AppPromoCanvas.ShowAdStatic(AppPromoCanvas.getPauseScreenAdTransform()); // Resume hides it again
 		GamePlay.agent.ActiveCoinsImage (false);
 	}
 
