@@ -33,12 +33,13 @@ namespace Example
 				case "drag": return Changes(() => Drag(rest));
 				case "key": return Changes(() => Key(rest));
 				case "tilt": return Changes(() => Tilt(rest));
+				case "phone": return Phone(rest);
 				case "wait": return Changes(() => { Engine.RunSeconds(Num(rest)); return null; });
 				case "show": return Show(rest);
 				case "screen": return ScreenTexts();
 				case "prefs": return Prefs();
 				case "quit": return "";
-				default: return "unknown command: " + cmd + " (click, hold, release, drag, key, tilt, wait, show, screen, prefs, quit)";
+				default: return "unknown command: " + cmd + " (click, hold, release, drag, key, tilt, phone, wait, show, screen, prefs, quit)";
 				}
 			}
 			catch (FormatException e)
@@ -161,6 +162,18 @@ namespace Example
 			Input.acceleration = new Vector3(Num(args), acc.y, acc.z);
 			Engine.Frame();
 			return "tilt " + Input.acceleration.x.ToString(Inv);
+		}
+
+		/// <summary>touch or tilt: the engine reports a phone and the phone's controls setting (0 touch, 1 tilt) is saved for the
+		/// next race; off: the desktop again (keys).</summary>
+		static string Phone(string mode)
+		{
+			if (mode != "touch" && mode != "tilt" && mode != "off")
+				throw new FormatException("phone touch, tilt or off");
+			Application.isMobilePlatform = mode != "off";
+			if (mode != "off")
+				PlayerPrefs.SetInt("ControlsType", mode == "tilt" ? 1 : 0);
+			return mode == "off" ? "desktop: keys" : "phone: " + mode + " controls from the next race";
 		}
 
 		static string Show(string name)

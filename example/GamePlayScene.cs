@@ -327,8 +327,9 @@ namespace Example
 			GameObject map = Kit.Box("Map" + level, parent, 0, 0, 20, 300);
 			map.AddComponent<RawImage>().texture = Kit.Tex("trackMap" + level);
 			MapManager manager = map.AddComponent<MapManager>();
-			// A whole number of road cycles (4 pieces of 100), from 2000 on levels 1-2 up to 3200 on levels 7-8.
-			manager.trackLength = 2000 + 400 * ((level - 1) / 2);
+			// A whole number of road cycles (4 pieces of 100): 2000 on levels 1-2; from level 3 on, longer than a full
+			// tank lasts (105 fuel at 0.01 a unit, then a coast), so only a car that takes the fuel cans reaches the line.
+			manager.trackLength = level <= 2 ? 2000 : 11600 + 400 * ((level - 3) / 2);
 			manager.levelPlayerSpeed = 24 + level;
 			manager.coinSets = coinSets;
 			manager.smashColor = 1 + (level - 1) % PaintNames.Length;

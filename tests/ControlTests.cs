@@ -81,6 +81,56 @@ namespace Tests
 			Assert.Equal(steer, G.inputHorizontal, 4);
 		}
 
+		/// <summary>The steering input after the command and a few frames.</summary>
+		static float Steer(string command)
+		{
+			Race.Run(command);
+			Race.Run("wait 0.6");
+			return G.inputHorizontal;
+		}
+
+		static void NextRace()
+		{
+			Application.LoadLevel("GamePlay");
+			Example.Commands.FrameUntilLoaded("GamePlay");
+			Race.Run("wait 4");
+		}
+
+		[Fact]
+		public void PhoneTouchAndTiltSteerTheNextRaceAndOffGivesTheKeysBack()
+		{
+			Harness.Open();
+			Race.Run("phone touch");
+			Race.Run("click Rally");
+			Race.Run("click Level1");
+			Race.Run("wait 4");
+			Race.Run("hold Throttle");
+			Race.Run("wait 2");
+			Assert.True(P.speed.z > 0.5f);
+			Assert.True(Steer("hold SteerLeft") <= -1);
+			Assert.True(Steer("hold SteerRight") >= 1);
+			Race.Run("release");
+
+			Race.Run("phone tilt");
+			NextRace();
+			Assert.False(Active("SteerLeft"));
+			Race.Run("hold Throttle");
+			Race.Run("wait 2");
+			Assert.True(P.speed.z > 0.5f);
+			Assert.Equal(-2.7f, Steer("tilt -0.9"), 3);
+			Assert.Equal(2.7f, Steer("tilt 0.9"), 3);
+			Race.Run("release");
+
+			Race.Run("phone off");
+			NextRace();
+			Assert.Equal(0, Steer("tilt 0.9"));
+			Race.Run("key Vertical 1");
+			Race.Run("wait 2");
+			Assert.True(P.speed.z > 0.5f);
+			Assert.Equal(-1, Steer("key Horizontal -1"));
+			Assert.Empty(Engine.exceptions);
+		}
+
 		[Theory]
 		[InlineData(1, 100)]	// LEVEL_TYPE.TIME_TRIAL_COUNTUP
 		[InlineData(2, 25)]	// LEVEL_TYPE.POINT

@@ -129,6 +129,27 @@ namespace Tests
 		}
 
 		[Theory]
+		[InlineData(false, "FUEL LOW", 2)]
+		[InlineData(true, "Results", 4)]
+		public void FromLevel3OnlyACarThatTakesTheFuelCansReachesTheLine(bool cans, string heading, int reached)
+		{
+			Harness.Load("LevelSelection", "gameType", "1", "LevelRank1", "1", "LevelRank2", "1", "LevelRank3", "-1");
+			Race.Run("click Level3");
+			Race.Run("wait 4");
+			Race.Run("key Vertical 1");
+			string said = "";
+			while (!Harness.Find("GameOverCanvas").activeInHierarchy && G.gameTime < 150)
+			{
+				if (!cans && P.distance > 3700 && P.distance < 4000)
+					Race.Place(P, P.distance, 3);	// steered into the gap beside the fuel cans at 3866
+				said += Race.Run("wait 0.5");
+			}
+			Assert.Contains("PopUpLabel: FUEL LOW!", said);
+			Assert.Equal(reached, P.reached);
+			Assert.Equal(heading, Race.Text("HeadingLabel"));
+		}
+
+		[Theory]
 		[InlineData(1, 0.2f, 6)]
 		[InlineData(1, 0.5f, 1)]
 		[InlineData(1, 0.8f, 0.75f)]
