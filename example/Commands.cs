@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,14 +36,15 @@ namespace Example
 				case "tilt": return Changes(() => Tilt(rest));
 				case "phone": return Phone(rest);
 				case "wait": return Changes(() => { Engine.RunSeconds(Num(rest)); return null; });
-				case "show": return Show(rest);
+				case "show": return rest.Contains(" ") ? ShowField(rest) : Show(rest);
+				case "set": return Set(rest);
 				case "screen": return ScreenTexts();
 				case "prefs": return Prefs();
 				case "quit": return "";
-				default: return "unknown command: " + cmd + " (click, hold, release, drag, key, tilt, phone, wait, show, screen, prefs, quit)";
+				default: return "unknown command: " + cmd + " (click, hold, release, drag, key, tilt, phone, wait, show, set, screen, prefs, quit)";
 				}
 			}
-			catch (FormatException e)
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is InvalidCastException)
 			{
 				return "bad argument: " + e.Message;
 			}
@@ -97,14 +99,18 @@ namespace Example
 		/// <summary>The GUITexture or collider object that the held mouse went down on.</summary>
 		static GameObject held;
 		static Vector3 heldAt;
+		/// <summary>Whether the held pointer is over the held GUITexture's rect.</summary>
+		static bool heldInside;
 
 		static string Hold(string name)
 		{
 			GameObject go = Find(name, true);
 			if (go == null)
 				return "no active object named " + name;
-			Input.mousePosition = Centre(go);
+			Rect? rect = ScreenRect(go);
+			Input.mousePosition = rect != null ? (Vector3)rect.Value.center : Centre(go);
 			Input.SetMouseButton(0, true);
+			heldInside = true;
 			// A GUITexture or collider object gets the mouse messages, as Unity sends them.
 			held = go.GetComponent<ButtonListener>() == null ? go : null;
 			if (held != null)
@@ -119,8 +125,8 @@ namespace Example
 			Input.SetMouseButton(0, false);
 			if (held)
 				held.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
-			// Released where it was pressed (not dragged off): Unity also sends OnMouseUpAsButton.
-			if (held && Input.mousePosition == heldAt)
+			// Released over what was pressed (a GUITexture's rect, else where it was pressed): Unity also sends OnMouseUpAsButton.
+			if (held && (ScreenRect(held) != null ? heldInside : Input.mousePosition == heldAt))
 				held.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
 			held = null;
 			Engine.Frame();
@@ -138,7 +144,16 @@ namespace Example
 			{
 				Input.mousePosition = Input.mousePosition + new Vector3(dx / steps, dy / steps, 0);
 				if (held)
+				{
 					held.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
+					// As Unity does, a GUITexture hears the held pointer leave its rect and come back.
+					Rect? rect = ScreenRect(held);
+					if (rect != null && rect.Value.Contains(Input.mousePosition) != heldInside)
+					{
+						heldInside = !heldInside;
+						held.SendMessage(heldInside ? "OnMouseEnter" : "OnMouseExit", SendMessageOptions.DontRequireReceiver);
+					}
+				}
 				Engine.Frame();
 			}
 			return "mouse at " + Xy(Input.mousePosition);
@@ -189,6 +204,9 @@ namespace Example
 			Graphic graphic = go.GetComponent<Graphic>();
 			if (graphic != null)
 				sb.Append(" colour=").Append(Rgba(graphic.color)).Append(graphic.enabled ? "" : " (hidden)");
+			// A mesh effect (Gradient) colours the Text's quad: its bottom and top vertices.
+			if (text != null && text.vertices.Count == 4 && Array.Exists(go.GetComponents<BaseMeshEffect>(), e => e.enabled))
+				sb.Append(" bottom=").Append(Rgba(text.vertices[0].color)).Append(" top=").Append(Rgba(text.vertices[1].color));
 			Image image = go.GetComponent<Image>();
 			if (image != null)
 				sb.Append(" fill=").Append(image.fillAmount.ToString("0.###", Inv));
@@ -215,6 +233,53 @@ namespace Example
 				.Append(", ").Append(p.z.ToString("0.#", Inv)).Append(')');
 			sb.Append(" rotation=").Append(go.transform.eulerAngles.y.ToString("0.#", Inv));
 			return sb.ToString();
+		}
+
+		/// <summary>show NAME FIELD: a public field of the game's script on NAME.</summary>
+		static string ShowField(string args)
+		{
+			string[] a = Args(args, 2);
+			object script;
+			FieldInfo field = Field(a[0], a[1], out script);
+			return a[0] + " " + a[1] + " = " + Convert.ToString(field.GetValue(script), Inv);
+		}
+
+		/// <summary>set NAME FIELD VALUE: the inspector's part; a number, true/false, or a vector as x,y or x,y,z.</summary>
+		static string Set(string args)
+		{
+			string[] a = Args(args, 3);
+			object script;
+			FieldInfo field = Field(a[0], a[1], out script);
+			Type type = field.FieldType;
+			string[] v = a[2].Split(',');
+			object value;
+			if (type == typeof(Vector2))
+				value = new Vector2(Num(v[0]), Num(v[1]));
+			else if (type == typeof(Vector3))
+				value = new Vector3(Num(v[0]), Num(v[1]), Num(v[2]));
+			else if (type == typeof(bool))
+				value = bool.Parse(a[2]);
+			else
+				value = Convert.ChangeType(Num(a[2]), type, Inv);
+			field.SetValue(script, value);
+			return ShowField(a[0] + " " + a[1]);
+		}
+
+		/// <summary>The public instance field of that name on one of the game's scripts of the object NAME (else a FormatException).</summary>
+		static FieldInfo Field(string name, string fieldName, out object script)
+		{
+			script = null;
+			GameObject go = Find(name, true) ?? Find(name, false);
+			foreach (MonoBehaviour behaviour in go != null ? go.GetComponents<MonoBehaviour>() : new MonoBehaviour[0])
+			{
+				FieldInfo field = behaviour.GetType().GetField(fieldName, BindingFlags.Public | BindingFlags.Instance);
+				if (field != null && behaviour.GetType().Assembly == typeof(GamePlay).Assembly)
+				{
+					script = behaviour;
+					return field;
+				}
+			}
+			throw new FormatException("no script on " + name + " has a public field " + fieldName);
 		}
 
 		static string ScreenTexts()
@@ -314,6 +379,17 @@ namespace Example
 		{
 			Vector3 p = go.transform.position;
 			return new Vector3(p.x, p.y, 0);
+		}
+
+		/// <summary>A GUITexture's on-screen rect (its viewport position plus the pixel inset, as Unity places it), else null.</summary>
+		static Rect? ScreenRect(GameObject go)
+		{
+			GUITexture gui = go.GetComponent<GUITexture>();
+			if (gui == null)
+				return null;
+			Vector3 p = go.transform.position;
+			Rect inset = gui.pixelInset;
+			return new Rect(p.x * Screen.width + inset.x, p.y * Screen.height + inset.y, inset.width, inset.height);
 		}
 
 		static string[] Args(string s, int count)

@@ -63,6 +63,10 @@ namespace Example
 			promo.delayBetweenAdSeconds = 0;
 			promo.DeletePrefs = false;
 
+			// The internet check (job 16) and the time sheet (job 17), set and read with the start's set and show.
+			Kit.Obj("CheckInternet", root).AddComponent<CheckInternet>();
+			Kit.Obj("TimeSheet", root).AddComponent<TimeSheet>();
+
 			MainMenu menu = Kit.Obj("MainMenu", root).AddComponent<MainMenu>();
 			menu.title = title.GetComponent<Image>();
 			menu.deletePrefs = deletePrefs;

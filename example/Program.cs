@@ -28,7 +28,15 @@ namespace Example
 		public static void Open(string scene)
 		{
 			string url = PromoServer.Start();
-			Environment.SetEnvironmentVariable("WWW_HOST", url);
+			// A user's own settings are kept: WWW_HOST may send the promo requests elsewhere, http_proxy the internet check.
+			if (Environment.GetEnvironmentVariable("WWW_HOST") == null)
+				Environment.SetEnvironmentVariable("WWW_HOST", url);
+			if (Environment.GetEnvironmentVariable("http_proxy") == null)
+			{
+				// The internet check asks a fixed host: a closed loopback port answers for it, so nothing leaves this machine.
+				Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
+				Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
+			}
 			Scenes.Register();
 			SceneManager.LoadScene(0);
 			Commands.FrameUntilLoaded("MainMenu");

@@ -49,11 +49,11 @@ namespace Tests
 
 	public class UtilityTests
 	{
+		/// <summary>The main menu's internet check (the start points its fixed host at a closed loopback port).</summary>
 		static CheckInternet Checker()
 		{
-			GameObject go = new GameObject("CheckInternet");
-			go.SetActive(false); // its Start would ask the fixed host
-			return go.AddComponent<CheckInternet>();
+			Harness.Open();
+			return Harness.Find("CheckInternet").GetComponent<CheckInternet>();
 		}
 
 		static T ViaProxy<T>(LoopbackPage page, Func<T> call)
@@ -67,14 +67,19 @@ namespace Tests
 		const string WebPage = "<!doctype html><html itemscope=\"\" itemtype=\"http://schema.org/WebPage\" lang=\"en\"><head>";
 
 		[Fact]
-		public void InternetCheckAsksTheFixedHostThroughTheLoopbackProxyAndFindsTheWebPageMarker()
+		public void MainMenuChecksTheInternetThroughTheProxyAndFindsTheWebPageMarker()
 		{
-			Engine.Reset();
+			Checker();
+			Assert.Contains("web ", Debug.logs);	// the closed port answers nothing
 			using (LoopbackPage google = new LoopbackPage(_ => WebPage))
 			{
-				Assert.True(ViaProxy(google, () => Checker().IsInternetConnected()));
+				ViaProxy(google, () => { Harness.Run("click Home"); return 0; });
+				Assert.Contains("web " + WebPage.Substring(0, 80), Debug.logs);
 				Assert.Equal(new[] { "GET http://google.com/ HTTP/1.1" }, google.requests);
+				Assert.True(ViaProxy(google, () => Harness.Find("CheckInternet").GetComponent<CheckInternet>().IsInternetConnected()));
 			}
+			Harness.Run("click Rally");
+			Assert.Equal("LevelSelection", Application.loadedLevelName);
 		}
 
 		[Theory]
@@ -83,9 +88,9 @@ namespace Tests
 		[InlineData(200, "<!doctype html><html lang=\"en\"><head><meta charset=\"utf-8\"><title>x</title></head>" + WebPage)] // marker past 80
 		public void InternetCheckFailsWithoutTheMarkerInTheFirst80CharactersOfA2xxPage(int status, string body)
 		{
-			Engine.Reset();
+			CheckInternet check = Checker();
 			using (LoopbackPage google = new LoopbackPage(_ => body, status))
-				Assert.False(ViaProxy(google, () => Checker().IsInternetConnected()));
+				Assert.False(ViaProxy(google, () => check.IsInternetConnected()));
 		}
 
 		[Theory]
@@ -94,7 +99,6 @@ namespace Tests
 		[InlineData(0, false)] // nothing listening
 		public void HtmlFromUriIsTheFirst80CharactersOfA2xxPageElseEmpty(int status, bool text)
 		{
-			Engine.Reset();
 			string body = new string('a', 70) + new string('b', 30);
 			LoopbackPage page = new LoopbackPage(_ => body, status);
 			if (status == 0)
@@ -116,17 +120,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TimeSheetSumsTheTwoIntervalsOncePerSubmit()
+		public void MainMenuTimeSheetSumsTheTwoIntervalsOncePerSubmit()
 		{
-			TimeSheet sheet = Sheet(9, 40, 2, 15, 1, 0, 1, 30);
-			Assert.Equal(new Vector2(5, 5), sheet.time);
-			sheet.time_2 = new Vector2(3, 15);
-			Engine.Frame();
-			Assert.Equal(new Vector2(5, 5), sheet.time);
-			sheet.submit = true;
-			Engine.Frame();
-			Assert.Equal(new Vector2(6, 5), sheet.time);
-			Assert.False(sheet.submit);
+			Harness.Open();
+			Harness.Run("set TimeSheet time_1 9,40", "set TimeSheet time_2 2,15", "set TimeSheet time_3 1,0", "set TimeSheet time_4 1,30", "wait 0.1");
+			Assert.Equal("TimeSheet time = (0.0, 0.0)", Example.Commands.Run("show TimeSheet time"));	// summed on the first frame, before the times
+			Harness.Run("set TimeSheet submit true", "wait 0.1");
+			Assert.Equal("TimeSheet time = (5.0, 5.0)", Example.Commands.Run("show TimeSheet time"));
+			Assert.Equal("TimeSheet submit = False", Example.Commands.Run("show TimeSheet submit"));
 		}
 
 		[Theory]
