@@ -132,6 +132,7 @@ namespace Tests
 			{
 				Harness.Run("click PauseButton", "wait 2");
 				Assert.NotNull(Shown("PauseAdAnchor"));
+				Assert.Single(Buttons(), b => b.transform.position.x < 3000);
 				Harness.Run("click ResumeButton", "wait 1");
 				Assert.All(Buttons(), b => Assert.True(b.transform.position.x > 3000));
 			}
