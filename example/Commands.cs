@@ -36,7 +36,7 @@ namespace Example
 				case "tilt": return Changes(() => Tilt(rest));
 				case "phone": return Phone(rest);
 				case "wait": return Changes(() => { Engine.RunSeconds(Num(rest)); return null; });
-				case "show": return rest.Contains(" ") ? ShowField(rest) : Show(rest);
+				case "show": return rest.Contains(" ") && Find(rest, false) == null ? ShowField(rest) : Show(rest);
 				case "set": return Set(rest);
 				case "screen": return ScreenTexts();
 				case "prefs": return Prefs();
@@ -44,7 +44,7 @@ namespace Example
 				default: return "unknown command: " + cmd + " (click, hold, release, drag, key, tilt, phone, wait, show, set, screen, prefs, quit)";
 				}
 			}
-			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is InvalidCastException)
+			catch (Exception e) when (e is FormatException || e is InvalidCastException)
 			{
 				return "bad argument: " + e.Message;
 			}
@@ -238,7 +238,7 @@ namespace Example
 		/// <summary>show NAME FIELD: a public field of the game's script on NAME.</summary>
 		static string ShowField(string args)
 		{
-			string[] a = Args(args, 2);
+			string[] a = NameAnd(args, 1);
 			object script;
 			FieldInfo field = Field(a[0], a[1], out script);
 			return a[0] + " " + a[1] + " = " + Convert.ToString(field.GetValue(script), Inv);
@@ -247,11 +247,11 @@ namespace Example
 		/// <summary>set NAME FIELD VALUE: the inspector's part; a number, true/false, or a vector as x,y or x,y,z.</summary>
 		static string Set(string args)
 		{
-			string[] a = Args(args, 3);
+			string[] a = NameAnd(args, 2);
 			object script;
 			FieldInfo field = Field(a[0], a[1], out script);
 			Type type = field.FieldType;
-			string[] v = a[2].Split(',');
+			string[] v = Args(a[2].Replace(',', ' '), type == typeof(Vector3) ? 3 : type == typeof(Vector2) ? 2 : 1);
 			object value;
 			if (type == typeof(Vector2))
 				value = new Vector2(Num(v[0]), Num(v[1]));
@@ -390,6 +390,16 @@ namespace Example
 			Vector3 p = go.transform.position;
 			Rect inset = gui.pixelInset;
 			return new Rect(p.x * Screen.width + inset.x, p.y * Screen.height + inset.y, inset.width, inset.height);
+		}
+
+		/// <summary>NAME (an object's name may hold spaces) followed by the last COUNT words.</summary>
+		static string[] NameAnd(string s, int count)
+		{
+			string[] a = Args(s, count + 1);
+			string[] parts = new string[count + 1];
+			parts[0] = string.Join(" ", a, 0, a.Length - count);
+			Array.Copy(a, a.Length - count, parts, 1, count);
+			return parts;
 		}
 
 		static string[] Args(string s, int count)
