@@ -135,6 +135,7 @@ namespace Tests
 		[InlineData(0, 0, 3, 0, 12, 0, 0, 0, 3, 0)] // hour 0 is 12
 		[InlineData(1, 75, 2, -5, 1, 0, 1, 0, 0, 1)] // minutes clamp to 59 and 0
 		[InlineData(1, 50, 2, 40, 3, 30, 4, 20, 1, 40)] // minutes carry into an hour
+		[InlineData(9, 40, 9, 15, 1, 0, 1, 0, 11, 35)] // an earlier minute in the same hour crosses 12
 		public void TimeSheetFoldsHoursClampsMinutesAndCarries(float h1, float m1, float h2, float m2, float h3, float m3, float h4, float m4, float hours, float minutes)
 		{
 			Assert.Equal(new Vector2(hours, minutes), Sheet(h1, m1, h2, m2, h3, m3, h4, m4).time);

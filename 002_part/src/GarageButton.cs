@@ -120,8 +120,7 @@ public class GarageButton : MonoBehaviour
             }
             break;
         case ButtonType.Upgrade:
-            // A stat at its maximum is priced -1 and cannot be bought.
-            if (VehicleDisplayRotation.featuresVisible && VehicleDisplayRotation.upgradePrice[number] != -1)
+            if (VehicleDisplayRotation.featuresVisible)
             {
                 VehicleDisplayRotation.selectedUpgrade = number;
             }

@@ -97,10 +97,10 @@ public class TimeSheet : MonoBehaviour
 
     public virtual void calculateTime()
     {
-        // An end hour earlier than the start hour is taken to mean it crossed 12. For example,
-        // 9:40 to 2:15 gives -7, which becomes 5 hours.
+        // An end time earlier than the start time is taken to mean it crossed 12. For example,
+        // 9:40 to 2:15 gives -7, which becomes 5 hours, and 9:40 to 9:15 gives 0, which becomes 12.
         int hour = (int)(time_2.x - time_1.x);
-        if (hour < 0)
+        if (hour < 0 || (hour == 0 && time_2.y < time_1.y))
         {
             hour = 12 + hour;
         }
@@ -112,7 +112,7 @@ public class TimeSheet : MonoBehaviour
             hour--;
         }
         int hour2 = (int)(time_4.x - time_3.x);
-        if (hour2 < 0)
+        if (hour2 < 0 || (hour2 == 0 && time_4.y < time_3.y))
         {
             hour2 = 12 + hour2;
         }

@@ -609,9 +609,14 @@ public class VehicleDisplayRotation : MonoBehaviour
 		// is already shown.
 		if (selectedUpgrade != 0 && !alertGroup.gameObject.active)
 		{
+			// A stat at its maximum is priced -1: there is nothing to sell, so the pick is dropped.
+			if (upgradePrice[selectedUpgrade] == -1)
+			{
+				selectedUpgrade = 0;
+			}
 			// The affordability check is made against the cached coin count, which updateCash
 			// refreshes after each purchase.
-			if (availableCash >= upgradePrice[selectedUpgrade])
+			else if (availableCash >= upgradePrice[selectedUpgrade])
 			{
 				showAlert(4);
 			}
