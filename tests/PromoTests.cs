@@ -83,6 +83,27 @@ namespace Tests
 			Assert.Empty(Engine.exceptions);
 		}
 
+		[Fact]
+		public void ReadyEventsWhileTheCanvasIsOffKeepOneRotation()
+		{
+			Open();
+			Engine.RunSeconds(3);
+			AppPromoTransform.isAdReadyStatic = true;
+			AppPromoCanvas.HideAdStatic();	// as a resume leaves it once an ad was ready: off
+			foreach (AppPromoFrame frame in AppPromoTransform.appPromoFramesStatic)
+				frame.transform.GetChild(0).GetComponent<AppPromoButton>().GifReady();
+			AppPromoCanvas.instance.gameObject.SetActive(true);
+			int before = Impressions();
+			Engine.RunSeconds(30);
+			Assert.Equal(3, Impressions() - before);
+		}
+
+		static int Impressions()
+		{
+			lock (PromoServer.requests)
+				return PromoServer.impressions.Values.Sum();
+		}
+
 		[Theory]
 		[InlineData("0", "1", 0)] // app id refused: nothing saved, no device registration
 		[InlineData("1", "0", 1)] // ads disabled: the buttons are hidden

@@ -57,6 +57,26 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void HeldButtonWithAnImageAndAHeldTextureShrinksAndTakesTheHeldColour()
+		{
+			Engine.Reset();
+			GameObject canvas = Example.Kit.Canvas("Canvas");
+			GameObject go = Example.Kit.Box("Pressed", canvas.transform, 0, 0, 100, 100);
+			Image image = go.AddComponent<Image>();
+			ButtonListener button = go.AddComponent<ButtonListener>();
+			button.heldTexture = Example.Kit.Tex("held");
+			button.heldColor = Color.red;
+			canvas.SetActive(true);
+			Engine.Frame();
+			Input.mousePosition = go.transform.position;
+			Input.SetMouseButton(0, true);
+			Engine.RunSeconds(1);
+			Assert.Equal(Color.red, image.color);
+			Assert.Equal(0.8f, go.transform.localScale.x, 3);
+			Assert.Empty(Engine.exceptions);
+		}
+
 		[Theory]
 		[InlineData(0f, 0.5f)] // no interval set: half a second
 		[InlineData(0.25f, 0.25f)]

@@ -31,9 +31,9 @@ public class AppPromoButton : MonoBehaviour
     private string AppID;
     private string savePath;
     private bool isAdEnabled = false;
-    private string savedURLPlayerPref;
+    private string savedURLPlayerPref = "savedURLPlayerPref";
     public bool isPortrait = false;
-    private Transform currentTransform;
+    private Vector3 currentPosition;
     public string imageURL;
     public int PromoAppDetailsIndex1;
     public static string[] splittedAppIDsArray;
@@ -83,15 +83,14 @@ public class AppPromoButton : MonoBehaviour
             RimagePortrait.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(transform.parent.GetComponent<RectTransform>().sizeDelta.x - (transform.parent.GetComponent<RectTransform>().sizeDelta.x / 3), transform.parent.GetComponent<RectTransform>().sizeDelta.y);
             RimageLandScape.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(transform.parent.GetComponent<RectTransform>().sizeDelta.x, transform.parent.GetComponent<RectTransform>().sizeDelta.y - (transform.parent.GetComponent<RectTransform>().sizeDelta.y / 3));
             RimageLandScapeBackground.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(transform.parent.GetComponent<RectTransform>().sizeDelta.x, transform.parent.GetComponent<RectTransform>().sizeDelta.y - (transform.parent.GetComponent<RectTransform>().sizeDelta.y / 3));
-            RimagePortraitBackground.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(transform.parent.GetComponent<RectTransform>().sizeDelta.x, transform.parent.GetComponent<RectTransform>().sizeDelta.y - (transform.parent.GetComponent<RectTransform>().sizeDelta.y / 3));
+            RimagePortraitBackground.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(transform.parent.GetComponent<RectTransform>().sizeDelta.x - (transform.parent.GetComponent<RectTransform>().sizeDelta.x / 3), transform.parent.GetComponent<RectTransform>().sizeDelta.y);
             portraitButton.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(transform.parent.GetComponent<RectTransform>().sizeDelta.x - (transform.parent.GetComponent<RectTransform>().sizeDelta.x / 3), transform.parent.GetComponent<RectTransform>().sizeDelta.y);
             LandScapeButton.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(transform.parent.GetComponent<RectTransform>().sizeDelta.x, transform.parent.GetComponent<RectTransform>().sizeDelta.y - (transform.parent.GetComponent<RectTransform>().sizeDelta.y / 3));
 
 
-            // currentTransform is the same Transform object that gets moved next, not a copy of
-            // it. Later, "position = currentTransform.position" leaves the object where it is, at
-            // the far-off position set below.
-            currentTransform = gameObject.transform;
+            // Where Start found the button, kept as a value (the transform itself moves next), so
+            // that GetTexture can put the button back there once an image is ready.
+            currentPosition = gameObject.transform.position;
             // This moves the button far off screen until an image is ready to show.
             gameObject.transform.position = new Vector3(3453, 3453, 3455);
             // Registration runs as a chain. A new app id is registered first, then the device and
@@ -165,7 +164,7 @@ public class AppPromoButton : MonoBehaviour
                 RimagePortrait.gameObject.SetActive(true);
                 RimagePortrait.texture = imageD;
                 RimageLandScape.texture = imageD;
-                this.gameObject.transform.position = currentTransform.position;
+                this.gameObject.transform.position = currentPosition;
                 if (!isPortrait)
                 {
                     portraitButton.SetActive(false);
@@ -245,8 +244,7 @@ public class AppPromoButton : MonoBehaviour
     }
 
     /// <summary>
-    /// GetOrientation runs alongside GetImageURL, so isPortrait can still hold its previous value
-    /// when GetTexture decides the layout.
+    /// Sets isPortrait, which GetTexture reads to decide the layout.
     /// </summary>
     IEnumerator GetOrientation(string APPID, int PromoAppDetailsIndex)
     {
@@ -391,8 +389,9 @@ public class AppPromoButton : MonoBehaviour
                     splittedAppIDsArray = tmpList.ToArray();
                 }
 
+                // The orientation is known before the image is asked for, so GetTexture lays it out.
+                yield return StartCoroutine(GetOrientation(ClickedAppID.Replace(".", "_DOT_"), adNumber));
                 StartCoroutine(GetImageURL(ClickedAppID.Replace(".", "_DOT_"), adNumber));
-                StartCoroutine(GetOrientation(ClickedAppID.Replace(".", "_DOT_"), adNumber));
 
 
                 // The round trip through "_DOT_" gives back the original dotted id, so the store

@@ -72,19 +72,19 @@ public class AppPromoCanvas : MonoBehaviour {
         if (instance)
             return instance.gameWonTransform;
         else
-            return instance.gamePauseTransform;
+            return null;
     }
     public static Transform getLostScreenAdTransform() {
         if (instance)
             return instance.gameLostTransform;
         else
-            return instance.gamePauseTransform;
+            return null;
     }
     public static Transform getGameMainScreenTransform() {
         if (instance)
             return instance.gameMainScreenTransform;
         else
-            return instance.gamePauseTransform;
+            return null;
     }
 
     public static void ShowAdStatic() {

@@ -151,7 +151,9 @@ public class AppPromoTransform : MonoBehaviour
     public void HideAd()
 	{
 		isAdActive = false;
-		// Throws if called before the first setFrame has filled appPromoFramesStatic.
+		// Before the first setFrame has filled appPromoFramesStatic there is nothing placed to hide.
+		if (appPromoFramesStatic == null)
+			return;
 		for (int i = 0; i < appPromoFramesStatic.Length; i++)
 		{
 			{
@@ -241,7 +243,9 @@ public class AppPromoTransform : MonoBehaviour
 					StartCoroutine(changeAD(ShowAdNumber, 0));
 				}
 			}
-			else {
+			// With the canvas off, an event starts the rotation only if none runs yet; it waits for the canvas.
+			else if (!showingAds) {
+				showingAds = true;
 				StartCoroutine(changeAD(ShowAdNumber, changeAdAfterSeconds));
 			}
 		}

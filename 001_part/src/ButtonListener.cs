@@ -84,7 +84,8 @@ public class ButtonListener : MonoBehaviour {
 			buttonExit = buttonUp;
 		}
 		
-		if(heldTexture!=null)
+		// Textures are swapped on a RawImage only; a button with an Image keeps its look.
+		if(heldTexture!=null && rawImageComponent!=null)
 		{
 			buttonEnter = heldTexture;
 			buttonDown = heldTexture;
@@ -181,7 +182,9 @@ public class ButtonListener : MonoBehaviour {
 					{
 						
 						isRecting = 1;
-						OnButtonEnter();
+						// As with the mouse, Enter fires once, when the touch comes (back) onto the button.
+						if (isSelected == 0)
+							OnButtonEnter();
 						
 						if(buttonEnter!=null)
 						{
@@ -326,7 +329,8 @@ public class ButtonListener : MonoBehaviour {
 					{
 						
 						isRecting = 1;
-						OnButtonEnter();
+						if (isSelected == 0)
+							OnButtonEnter();
 
 						if(buttonEnter!=null)
 						{
@@ -465,7 +469,8 @@ public class ButtonListener : MonoBehaviour {
 					{
 						
 						isRecting = 1;
-						OnButtonEnter();
+						if (isSelected == 0)
+							OnButtonEnter();
 						
 						if(buttonEnter!=null)
 						{

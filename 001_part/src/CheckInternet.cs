@@ -93,8 +93,8 @@ public class CheckInternet : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns at most the first 80 characters of a 2xx response, or empty on any failure. A short
-    /// read leaves NUL characters padding the result out to 80.
+    /// Returns at most the first 80 characters of a 2xx response, or empty on any failure. A body
+    /// shorter than 80 leaves NUL characters padding the result out to 80.
     /// </summary>
     public string GetHtmlFromUri(string resource)
     {
@@ -111,9 +111,9 @@ public class CheckInternet : MonoBehaviour
                     {
                         //We will read data via the response stream
                         char[] cs = new char[80];
-                        // A single Read can return fewer characters than requested. The marker
-                        // check above only sees what this call delivers.
-                        reader.Read(cs, 0, cs.Length);
+                        // ReadBlock waits for all 80 characters (or the end), however the body
+                        // arrives in chunks.
+                        reader.ReadBlock(cs, 0, cs.Length);
                         foreach (char ch in cs)
                         {
                             html += ch;

@@ -971,10 +971,9 @@ public class GamePlay : MonoBehaviour {
 			positionPopUpLabel.gameObject.SetActive (false);
 		}
 		if (player.rank != previousRank && gameType != 3 && gameType != 4) {
-			// StopCoroutine is given a new iterator instance here, so it does not stop the one
-			// already running. The pop-ups can overlap.
-			StopCoroutine (showPositionPopUp ());
-			StartCoroutine (showPositionPopUp ());
+			// Started and stopped by name, so a new rank stops the running pop-up before it shows.
+			StopCoroutine ("showPositionPopUp");
+			StartCoroutine ("showPositionPopUp");
 			previousRank = player.rank;
 		}
 

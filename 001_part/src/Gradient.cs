@@ -32,11 +32,13 @@ public class Gradient : BaseMeshEffect
 		}
 
 		float uiElementHeight = topY - bottomY;
+		// A flat mesh (height 0) takes the bottom colour instead of dividing by 0.
+		if (uiElementHeight == 0)
+			uiElementHeight = 1;
 
 		var v = new UIVertex();
 		for (int i = 0; i < helper.currentVertCount; i++) {
 			helper.PopulateUIVertex(ref v, i);
-			// With a flat mesh the height is 0 and the division gives NaN or infinity.
 			v.color = Color32.Lerp(bottomColor, topColor, (v.position.y - bottomY) / uiElementHeight);
 			helper.SetUIVertex(v, i);
 		}

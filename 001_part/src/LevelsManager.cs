@@ -193,7 +193,7 @@ public class LevelsManager : MonoBehaviour
 			// the strip's x. Any running tween is stopped so it doesn't fight the drag.
 			scrollSpeed = Input.mousePosition.x - prevX;
 			prevX = Input.mousePosition.x;
-			iTween.Stop(gameObject) ;
+			iTween.Stop(dummyObj) ;
 			centerFlag = 1;
 		}
 		if(isTouched==0)

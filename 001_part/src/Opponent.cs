@@ -148,8 +148,8 @@ public class Opponent : Vehicle {
 		Vector3 fwd = transform.TransformDirection (Vector3.forward);
 		Vector3 ttt = transform.position;
 		Vector3 origin = new Vector3(ttt.x,ttt.y+1,ttt.z) ;
-		Vector3 rightOrigin = new Vector3(ttt.x+transform.GetComponent<Collider>().bounds.size.x-0.05f,ttt.y+1,ttt.z) ;
-        Vector3 leftOrigin = new Vector3(ttt.x-transform.GetComponent<Collider>().bounds.size.x+0.05f,ttt.y+1,ttt.z) ;
+		Vector3 rightOrigin = new Vector3(ttt.x+transform.GetComponent<Collider>().bounds.size.x/2-0.05f,ttt.y+1,ttt.z) ;
+        Vector3 leftOrigin = new Vector3(ttt.x-transform.GetComponent<Collider>().bounds.size.x/2+0.05f,ttt.y+1,ttt.z) ;
 		float dist =30;
 		if (Physics.Raycast (origin, fwd, out hit, dist)||Physics.Raycast (rightOrigin, fwd, out hit, dist)||Physics.Raycast (leftOrigin, fwd, out hit, dist)) {
 			
