@@ -37,6 +37,12 @@ namespace Tests
 				return counts.TryGetValue(app, out int n) ? n : 0;
 		}
 
+		static int Impressions()
+		{
+			lock (PromoServer.requests)
+				return PromoServer.impressions.Values.Sum();
+		}
+
 		[Fact]
 		public void MenuPromoShowsAnAppAtTheAnchorAndItsClickOpensTheStorePage()
 		{
@@ -96,12 +102,6 @@ namespace Tests
 			int before = Impressions();
 			Engine.RunSeconds(30);
 			Assert.Equal(3, Impressions() - before);
-		}
-
-		static int Impressions()
-		{
-			lock (PromoServer.requests)
-				return PromoServer.impressions.Values.Sum();
 		}
 
 		[Theory]
