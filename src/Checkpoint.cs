@@ -49,8 +49,8 @@ public class Checkpoint : Vehicle
 	/// True when currDistance is within 300 units of either end of the lap.
 	/// </summary>
 	private bool whetherOnBorder () {
-		float test = GamePlay.agent.lapLength - currDistance;
-		if (test > (GamePlay.agent.lapLength - 300) || test < 300) {
+		float toLapEnd = GamePlay.agent.lapLength - currDistance;
+		if (toLapEnd > (GamePlay.agent.lapLength - 300) || toLapEnd < 300) {
 			return true; 
 		}
 		return false;

@@ -19,8 +19,8 @@ public class CrashedAlert : MonoBehaviour {
     void Start()
     {
 
-        coinsAlert.gameObject.SetActive(false);
-        crashAlert.gameObject.SetActive(false);
+        coinsAlert.SetActive(false);
+        crashAlert.SetActive(false);
     }
     void Update () {
 
@@ -71,9 +71,9 @@ public class CrashedAlert : MonoBehaviour {
 		if(GamePlay.agent.health <= 0){
                 int selectedLevel = PlayerPrefs.GetInt("selectedLevel");
                 // The continue price is 10 coins per selected level, e.g. 30 at level 3.
-                requiredScore = 10*selectedLevel;
+                requiredScore = coinsForContinue*selectedLevel;
                 coinsText.text = "" + requiredScore;
-                crashAlert.gameObject.SetActive(true);
+                crashAlert.SetActive(true);
 		}
 		else
 		{
@@ -132,7 +132,7 @@ public class CrashedAlert : MonoBehaviour {
     public void ResumeGame(){
 
 		Camera.main.gameObject.GetComponent<AudioListener> ().enabled = true;
-		crashAlert.gameObject.SetActive(false);
+		crashAlert.SetActive(false);
 		if(AdsRemover.agent != null){
 			AdsRemover.agent.hideRemoveAdsButton();
 		}

@@ -12,7 +12,7 @@ public class FuelBar : MonoBehaviour {
 
 	void Update () {
 		// Integer division snaps the bar to steps of 10 fuel: 57 fuel shows 50 percent.
-		int mainNum = (int)GamePlay.agent.fuel / 10;
-		img.fillAmount = mainNum / 10f;
+		int fuelTens = (int)GamePlay.agent.fuel / 10;
+		img.fillAmount = fuelTens / 10f;
 	}
 }

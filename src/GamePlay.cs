@@ -173,7 +173,7 @@ public class GamePlay : MonoBehaviour {
 		raceStatus = 0;
 		isPaused = 0;
 		controller =
-			GetComponent<CurvedWorld_Controller> () as CurvedWorld_Controller;
+			GetComponent<CurvedWorld_Controller> ();
 		opponentsParent = new GameObject ("Opponents");
 		signBoardsParent = new GameObject ("SignBoards");
 		popUpLabel.text = "Level " + PlayerPrefs.GetInt ("selectedLevel");
@@ -391,7 +391,7 @@ public class GamePlay : MonoBehaviour {
 					new Vector3 (0, 0, (i + 1) *  (lapLength / (MapManager.agent.coinSets.Length + 1))),
 					Quaternion.identity) as Transform;
 			if (t.GetChild(0).tag == "Coin") {
-				totalCoins += (int)t.childCount;
+				totalCoins += t.childCount;
 			}
 		}
 		// Checkpoints are spread the same way. totalCheckpoints is forced to 0 in Awake for every
@@ -420,7 +420,7 @@ public class GamePlay : MonoBehaviour {
 	IEnumerator HandleIndicator (Opponent opp) {
 		yield return new WaitForSeconds (0.25f);
 		print ("target color " + targetColor);
-		print ("t color" + (opp.transform.GetComponent<OppTextureManager> ()).number);
+		print ("t color" + opp.transform.GetComponent<OppTextureManager> ().number);
 		if (opp.transform.GetComponent<OppTextureManager> ().number == targetColor) {
 			opp.pointer.gameObject.SetActive (true);
 			print (opp.transform.GetComponent<OppTextureManager> ().number);
@@ -489,11 +489,11 @@ public class GamePlay : MonoBehaviour {
 	public void setBend () {
 		float bias = 0;
 		if (agent.bendAngle < 0) {
-			bend = (float)(90 + agent.bendAngle) / 40;
+			bend = (90 + agent.bendAngle) / 40;
 			bias = maxX + 2;
 		}
 		if (agent.bendAngle > 0) {
-			bend = (float)(agent.bendAngle - 90) / 40;
+			bend = (agent.bendAngle - 90) / 40;
 			bias = minX - 2;
 		}
 		// A bendAngle of 0 skips both branches, so whatever sign bend already had decides the

@@ -11,8 +11,6 @@ public class HealthBar : MonoBehaviour {
 	}
 
 		void Update(){
-				// If health and actualHealth are both integers this division gives only 0 or 1.
-				float mainNum = GamePlay.agent.health/ GamePlay.agent.actualHealth;
-				img.fillAmount = mainNum;
+				img.fillAmount = GamePlay.agent.health/ GamePlay.agent.actualHealth;
 		}
 }

@@ -162,7 +162,7 @@ public class LevelsManager : MonoBehaviour
 		if(AdsRemover.agent !=null)
 		{
 			AdsRemover.agent.showRemoveAdsButton();
-			AdsRemover.agent.setMovingTextYPosition((Screen.height * 0.12f));
+			AdsRemover.agent.setMovingTextYPosition(Screen.height * 0.12f);
 		}
 		themeLock.gameObject.SetActive(false);
 		
@@ -273,17 +273,17 @@ public class LevelsManager : MonoBehaviour
 	{
 		// Level numbers above the number of themes take the else branch instead of indexing a
 		// child.
-		int tempInt = PlayerPrefs.GetInt("freshLevelUnlocked");
-		print("Lvl "+tempInt);
-		if(tempInt<=themeTextures.Length)
+		int freshLevel = PlayerPrefs.GetInt("freshLevelUnlocked");
+		print("Lvl "+freshLevel);
+		if(freshLevel<=themeTextures.Length)
 		{
 			themeLock.gameObject.SetActive(true);
 			ButtonResponderLevels butResp ;
-			// Children are the buttons made in Awake in level order, so child tempInt-1 is level
-			// tempInt.
-			butResp = this.transform.GetChild(tempInt-1).GetComponent<ButtonResponderLevels>();
+			// Children are the buttons made in Awake in level order, so child freshLevel-1 is level
+			// freshLevel.
+			butResp = this.transform.GetChild(freshLevel-1).GetComponent<ButtonResponderLevels>();
 			butResp.unlockLevel();
-			butResp.mapIcon.texture=mapTextures [tempInt-1];
+			butResp.mapIcon.texture=mapTextures [freshLevel-1];
 			themeLock.gameObject.SetActive(false);
 			print("UnlockFresh");
 			butResp.watchVideoButton.gameObject.SetActive(false);
@@ -299,9 +299,9 @@ public class LevelsManager : MonoBehaviour
 	
 	public void popUpLabel(Vector2 pos)
 	{
-		tempButton =(RectTransform)GameObject.Instantiate (fadeLabelPrefab, pos, fadeLabelPrefab.rotation )as RectTransform;
+		tempButton =GameObject.Instantiate (fadeLabelPrefab, pos, fadeLabelPrefab.rotation );
 		tempButton.SetParent(transform.parent);
-		((Transform)tempButton).localScale = ((Transform)tempButton).localScale *(Screen.height / 768f);
+		tempButton.localScale = tempButton.localScale *(Screen.height / 768f);
 	}
 
 	public void loading()

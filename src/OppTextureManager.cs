@@ -13,7 +13,7 @@ public static int targetOppOnScreen;
 	// Use this for initialization
 	void Start () {
 		opp =GetComponent<Opponent>();
-		if (GamePlay.agent.gameType==1 || GamePlay.agent.gameType==2 || (GamePlay.agent.gameType==3 && GetComponent<Opponent>().type==1) || GamePlay.agent.gameType==4){
+		if (GamePlay.agent.gameType==1 || GamePlay.agent.gameType==2 || (GamePlay.agent.gameType==3 && opp.type==1) || GamePlay.agent.gameType==4){
 			setRandomTexture();
 		}else{
 		// Health-type non-targets take textures in sequence. textureNumber is never reset here, so
@@ -37,9 +37,9 @@ public static int targetOppOnScreen;
 		body.material.mainTexture =textures[number-1];
 		
 		if (GamePlay.agent.gameType==4){
-			if (transform.GetComponent<OppTextureManager>().number ==MapManager.agent.smashColor){
+			if (number ==MapManager.agent.smashColor){
 				opp.pointer.gameObject.SetActive(true);
-				print (transform.GetComponent<OppTextureManager>().number);
+				print (number);
 				opp.gameObject.name ="Target";
 				print ("************Active");
 			}else{

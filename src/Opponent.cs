@@ -79,13 +79,13 @@ public class Opponent : Vehicle {
 		// currDistance wraps.
 		if(GamePlay.agent.lapArch.position.z<300){
 			if(GamePlay.agent.lapArch.position.z>0 && whetherOnBorder()){
-				float ttt=(GamePlay.agent.lapLength-currDistance);
-				// Example: lapLength 5000, currDistance 4900 gives ttt 100, so the car sits 100
+				float toLapEnd=(GamePlay.agent.lapLength-currDistance);
+				// Example: lapLength 5000, currDistance 4900 gives toLapEnd 100, so the car sits 100
 				// behind the arch.
-				if(ttt<300){
+				if(toLapEnd<300){
 					transform.position =new Vector3(transform.position.x,transform.position.y,GamePlay.agent.lapArch.position.z-(GamePlay.agent.lapLength-currDistance));
 					} 
-				if(ttt>GamePlay.agent.lapLength-300){
+				if(toLapEnd>GamePlay.agent.lapLength-300){
 					transform.position =new Vector3(transform.position.x,transform.position.y,GamePlay.agent.lapArch.position.z+currDistance);
 					}
 				
@@ -131,11 +131,11 @@ public class Opponent : Vehicle {
 		
 		if (GamePlay.agent.gameType==3){
 			manageHPType();
-			manageTimer222();
+			manageFastTimer();
 		}
 		if (GamePlay.agent.gameType==4){
 			manageSCType();
-			manageTimer222();
+			manageFastTimer();
 		}
 	}
 	
@@ -146,21 +146,21 @@ public class Opponent : Vehicle {
 	void manageTrafficCollision(){
 		RaycastHit hit;
 		Vector3 fwd = transform.TransformDirection (Vector3.forward);
-		Vector3 ttt = transform.position;
-		Vector3 origin = new Vector3(ttt.x,ttt.y+1,ttt.z) ;
-		Vector3 rightOrigin = new Vector3(ttt.x+transform.GetComponent<Collider>().bounds.size.x/2-0.05f,ttt.y+1,ttt.z) ;
-        Vector3 leftOrigin = new Vector3(ttt.x-transform.GetComponent<Collider>().bounds.size.x/2+0.05f,ttt.y+1,ttt.z) ;
+		Vector3 pos = transform.position;
+		Vector3 origin = new Vector3(pos.x,pos.y+1,pos.z) ;
+		Vector3 rightOrigin = new Vector3(pos.x+transform.GetComponent<Collider>().bounds.size.x/2-0.05f,pos.y+1,pos.z) ;
+        Vector3 leftOrigin = new Vector3(pos.x-transform.GetComponent<Collider>().bounds.size.x/2+0.05f,pos.y+1,pos.z) ;
 		float dist =30;
 		if (Physics.Raycast (origin, fwd, out hit, dist)||Physics.Raycast (rightOrigin, fwd, out hit, dist)||Physics.Raycast (leftOrigin, fwd, out hit, dist)) {
 			
-			Opponent tt= hit.transform.GetComponent<Opponent>();
-			if (tt!=null){
-				if (transform.position.x<tt.transform.position.x){
-					targetX=tt.transform.position.x-3;
+			Opponent blocker= hit.transform.GetComponent<Opponent>();
+			if (blocker!=null){
+				if (transform.position.x<blocker.transform.position.x){
+					targetX=blocker.transform.position.x-3;
 					speed.x=-0.1f;
 				}
-				if (transform.position.x>tt.transform.position.x){
-					targetX=tt.transform.position.x+3;
+				if (transform.position.x>blocker.transform.position.x){
+					targetX=blocker.transform.position.x+3;
 					speed.x=0.1f;
 				}
 			}
@@ -172,7 +172,7 @@ public class Opponent : Vehicle {
 	/// the count of target-coloured cars on screen.
 	/// </summary>
 	public void damageCar(){
-		smokeEffect =(Transform)(Instantiate (crashEffect,new Vector3(transform.position.x,1,transform.position.z+1),Quaternion.identity));
+		smokeEffect =Instantiate (crashEffect,new Vector3(transform.position.x,1,transform.position.z+1),Quaternion.identity);
 		healthBar.parent.gameObject.SetActive(false);
 		smokeEffect.parent =transform;
 		body.GetComponent<MeshRenderer>().material =blackMaterial;
@@ -249,17 +249,17 @@ public class Opponent : Vehicle {
 		// Pointer grows with distance from the agent, 1x up to 70 units and capped at 4x from 280
 		// units.
 		float dist =transform.position.z-GamePlay.agent.transform.position.z;
-		float bb= dist/70;
-		if (bb<0){
-			bb=-bb;
+		float scaleFactor= dist/70;
+		if (scaleFactor<0){
+			scaleFactor=-scaleFactor;
 		}
-		if (bb<1){
-			bb=1;
+		if (scaleFactor<1){
+			scaleFactor=1;
 		}
-		if (bb>4){
-			bb=4;
+		if (scaleFactor>4){
+			scaleFactor=4;
 		}
-		pointer.localScale =pointerScale*bb;
+		pointer.localScale =pointerScale*scaleFactor;
 		pointer.Rotate(0,3,0);
 		
 		if(type!=1){
@@ -391,8 +391,8 @@ public class Opponent : Vehicle {
 		// removed, and the flag is cleared so one car goes per checkpoint.
 		if (GamePlay.agent.knockOutFlag==1){
 			if (rank ==GamePlay.agent.totalOpponents+1){
-				UIFade tt =rankDot.gameObject.AddComponent<UIFade>();
-				tt.shouldScale=true;
+				UIFade fade =rankDot.gameObject.AddComponent<UIFade>();
+				fade.shouldScale=true;
 				isKnockedOut =1;
 				transform.parent=null;
 				GamePlay.agent.totalOpponents--;
@@ -432,15 +432,15 @@ public class Opponent : Vehicle {
 	/// Faster variant for types 3 and 4: every 150 frames, wider z window and stronger sideways
 	/// speed.
 	/// </summary>
-	void manageTimer222(){
+	void manageFastTimer(){
 		timerDelay ++;
 		if (timerDelay >150){
 			timerDelay=0;
-			timerFunction222 ();
+			fastTimerFunction ();
 		}
 	}
 	
-	void timerFunction222(){
+	void fastTimerFunction(){
 		if (transform.position.z >-500){		
 			if (transform.position.z <150 &&distance >100 && targetX==0){
 				if (transform.position.x >=0){
@@ -457,20 +457,20 @@ public class Opponent : Vehicle {
 
 	void OnTriggerEnter(Collider other) {
 		
-		Opponent tt =other.transform.GetComponent<Opponent>();
+		Opponent otherOpp =other.transform.GetComponent<Opponent>();
 		
-		if (tt!=null){
+		if (otherOpp!=null){
 			// Only the rear car of a pair reacts, taking 60% of the front car's speed (80% in type
 			// 3), so one collision isn't handled twice.
-			if (transform.position.z<tt.transform.position.z){
-				Transform dashEffect=(Transform) (Instantiate (dashEffectPrefab, new Vector3(transform.position.x,1,transform.position.z+transform.GetComponent<Collider>().bounds.size.z/2),Quaternion.identity));
+			if (transform.position.z<otherOpp.transform.position.z){
+				Transform dashEffect=Instantiate (dashEffectPrefab, new Vector3(transform.position.x,1,transform.position.z+transform.GetComponent<Collider>().bounds.size.z/2),Quaternion.identity);
 				dashEffect.parent =transform;
 				if (GamePlay.agent.gameType==1 || GamePlay.agent.gameType==2 || GamePlay.agent.gameType==4){
-				speed.z =tt.speed.z *0.6f;
+				speed.z =otherOpp.speed.z *0.6f;
 				
 				}
 				if (GamePlay.agent.gameType==3){
-				speed.z =tt.speed.z *0.8f;
+				speed.z =otherOpp.speed.z *0.8f;
 				}
 				}
 		}

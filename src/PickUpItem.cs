@@ -36,11 +36,11 @@ public class PickUpItem : Vehicle {
 		
 		if(GamePlay.agent.lapArch.position.z<300){
 			if(GamePlay.agent.lapArch.position.z>0 && whetherOnBorder()){
-				float ttt=(GamePlay.agent.lapLength-currDistance);
-				if(ttt<300){
+				float toLapEnd=(GamePlay.agent.lapLength-currDistance);
+				if(toLapEnd<300){
 					transform.position =new Vector3(transform.position.x,transform.position.y,GamePlay.agent.lapArch.position.z-(GamePlay.agent.lapLength-currDistance));
 					} 
-				if(ttt>GamePlay.agent.lapLength-300){
+				if(toLapEnd>GamePlay.agent.lapLength-300){
 					transform.position =new Vector3(transform.position.x,transform.position.y,GamePlay.agent.lapArch.position.z+currDistance);
 					}
 				

@@ -707,18 +707,18 @@ public class Player : Vehicle {
 
 		bool isVertical(Transform plr, Transform opp){
 			float plrSX = plr.GetComponent<Collider> ().bounds.size.x;
-			float plrSY = plr.GetComponent<Collider> ().bounds.size.z;
+			float plrLength = plr.GetComponent<Collider> ().bounds.size.z;
 			float oppSX = opp.GetComponent<Collider> ().bounds.size.x;
-			float oppSY = opp.GetComponent<Collider> ().bounds.size.z;
+			float oppLength = opp.GetComponent<Collider> ().bounds.size.z;
 			// The two cars count as front-to-back only when their z gap exceeds 80% of their
 			// combined half-lengths. For two 4-unit cars the threshold is 0.8 * (2 + 2) = 3.2;
 			// anything closer is treated as a side hit.
-			float choice = (plr.position.z - opp.position.z);
-			if (choice < 0) {
-				choice = -choice;
+			float zGap = plr.position.z - opp.position.z;
+			if (zGap < 0) {
+				zGap = -zGap;
 			}
-			float factor = plrSY / 2 + oppSY / 2;
-			if (choice > factor * 0.8f) {
+			float halfLengthSum = plrLength / 2 + oppLength / 2;
+			if (zGap > halfLengthSum * 0.8f) {
 			return true;
 		} else {
 			return false;

@@ -49,7 +49,7 @@ public class RaceCompletedStats : MonoBehaviour
 	/// finalScore builds up piece by piece inside the launchStats coroutines. maximumScore is the
 	/// ceiling shown after the slash.
 	/// </summary>
-	int rank, finalScore, maximumScore, totalCoins, dummyFlag;
+	int rank, finalScore, maximumScore, bestCoinsSum, dummyFlag;
 	int[] positionScores;
 	/// <summary>
 	/// Real time of the last letter typed by typePositionLabel.
@@ -73,7 +73,7 @@ public class RaceCompletedStats : MonoBehaviour
 		// Adds the saved best coins of levels 1 to 30. A level with no saved value counts as 0.
 		for (int i = 1; i <= 30; i++)
 		{
-			totalCoins += PlayerPrefs.GetInt ("bestCoins_" + i);
+			bestCoinsSum += PlayerPrefs.GetInt ("bestCoins_" + i);
 		}
 		totalCoinsLabel.text = string.Empty + PlayerPrefs.GetInt ("totalCoins");
 
@@ -862,7 +862,7 @@ public class RaceCompletedStats : MonoBehaviour
 		}
 		// Example: 1st place worth 50 and totalCoins 20 give 50 + 20 + 20 = 90.
 		maximumScore += positionScores [0];
-		maximumScore += (int)(GamePlay.agent.totalCoins * 1f);
+		maximumScore += GamePlay.agent.totalCoins;
 		maximumScore += 20;
 
 		mainScore.text = "0";
@@ -1027,7 +1027,7 @@ public class RaceCompletedStats : MonoBehaviour
 			AdsRemover.agent.setMovingTextYPosition (Screen.height * 0.186f);
 		}
 		maximumScore += positionScores [0];
-		maximumScore += (int)(GamePlay.agent.totalCoins * 1f);
+		maximumScore += GamePlay.agent.totalCoins;
 		maximumScore += 20;
 
 		mainScore.text = "0";
