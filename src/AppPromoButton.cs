@@ -116,11 +116,11 @@ public class AppPromoButton : MonoBehaviour
     /// </summary>
     IEnumerator GetIsAdEnabled(int index)
     {
-        WWW www = new WWW(BaseUrl + ("getisadenabledfromappid?AppID=" + (AppID.Replace(".", "_DOT_")).ToString()));
+        WWW www = new WWW(BaseUrl + "getisadenabledfromappid?AppID=" + AppID.Replace(".", "_DOT_"));
         yield return www;
         if (www.error == null)
         {
-            print(string.Empty + www.text.Replace("\"", string.Empty));
+            print(www.text.Replace("\"", string.Empty));
             String returnString = www.text;
             // The text is compared raw, so a quoted reply such as "\"1\"" counts as disabled, even
             // though the printed version has its quotes stripped.
@@ -231,11 +231,11 @@ public class AppPromoButton : MonoBehaviour
 
     IEnumerator GetCategoryIDFromAppID(string APPID, int index)
     {
-        WWW www = new WWW(BaseUrl + ("getcategoryidfromourappid?AppID=" + (APPID.Replace(".", "_DOT_")).ToString()));
+        WWW www = new WWW(BaseUrl + "getcategoryidfromourappid?AppID=" + APPID.Replace(".", "_DOT_"));
         yield return www;
         if (www.error == null)
         {
-            print(string.Empty + www.text.Replace("\"", string.Empty));
+            print(www.text.Replace("\"", string.Empty));
             String returnString = www.text.Replace("\"", string.Empty);
 
             // The category reply has its quotes stripped before it is used as a query value.
@@ -248,7 +248,7 @@ public class AppPromoButton : MonoBehaviour
     /// </summary>
     IEnumerator GetOrientation(string APPID, int PromoAppDetailsIndex)
     {
-        WWW www = new WWW(BaseUrl + ("getorientationfromappid?PromoAppID=" + (APPID.Replace(".", "_DOT_")).ToString()));
+        WWW www = new WWW(BaseUrl + "getorientationfromappid?PromoAppID=" + APPID.Replace(".", "_DOT_"));
         yield return www;
         if (www.error == null)
         {
@@ -273,7 +273,7 @@ public class AppPromoButton : MonoBehaviour
         if (APPID != "0" && APPID != string.Empty)
         {
 
-            WWW www = new WWW(BaseUrl + ("getimagefromappid?PromoAppID=" + (APPID.Replace(".", "_DOT_")).ToString()));
+            WWW www = new WWW(BaseUrl + "getimagefromappid?PromoAppID=" + APPID.Replace(".", "_DOT_"));
             yield return www;
             if (www.error != null)
             {
@@ -281,9 +281,9 @@ public class AppPromoButton : MonoBehaviour
             }
             else
             {
-                String returnString1 = www.text.Replace("\"", string.Empty);
+                String textureURL = www.text.Replace("\"", string.Empty);
 
-                StartCoroutine(GetTexture(returnString1, PromoAppDetailsIndex));
+                StartCoroutine(GetTexture(textureURL, PromoAppDetailsIndex));
             }
         }
     }
@@ -293,7 +293,7 @@ public class AppPromoButton : MonoBehaviour
         // Only ASCII letters and digits are kept, so the device id can go into the query string
         // without escaping. The same filtering is used in every request.
         string DeviceID_withouchSpecialChars = Regex.Replace(DeviceID, "[^0-9a-zA-Z]+", string.Empty);
-        WWW www = new WWW(BaseUrl + ("appiddeviceidconversioncount?AppID=" + (AppID.Replace(".", "_DOT_")).ToString() + "&PromoAppID=" + ClickedAppID.Replace(".", "_DOT_") + "&DeviceID=" + DeviceID_withouchSpecialChars.ToString() + string.Empty));
+        WWW www = new WWW(BaseUrl + "appiddeviceidconversioncount?AppID=" + AppID.Replace(".", "_DOT_") + "&PromoAppID=" + ClickedAppID.Replace(".", "_DOT_") + "&DeviceID=" + DeviceID_withouchSpecialChars);
         yield return www;
         if (www.error != null)
         {
@@ -304,7 +304,7 @@ public class AppPromoButton : MonoBehaviour
     {
         var DeviceID = SystemInfo.deviceUniqueIdentifier;
         string DeviceID_withouchSpecialChars = Regex.Replace(DeviceID, "[^0-9a-zA-Z]+", string.Empty);
-        WWW www = new WWW(BaseUrl + ("appidclickcount?AppID=" + (AppID.Replace(".", "_DOT_")).ToString() + "&PromoAppID=" + ClickedAppID.Replace(".", "_DOT_") + "&DeviceID=" + DeviceID_withouchSpecialChars.ToString()));
+        WWW www = new WWW(BaseUrl + "appidclickcount?AppID=" + AppID.Replace(".", "_DOT_") + "&PromoAppID=" + ClickedAppID.Replace(".", "_DOT_") + "&DeviceID=" + DeviceID_withouchSpecialChars);
         yield return www;
         if (www.error != null)
         {
@@ -319,7 +319,7 @@ public class AppPromoButton : MonoBehaviour
     {
         var DeviceID = SystemInfo.deviceUniqueIdentifier;
         string DeviceID_withouchSpecialChars = Regex.Replace(DeviceID, "[^0-9a-zA-Z]+", string.Empty);
-        WWW www = new WWW(BaseUrl + ("appidimpressioncount?AppID=" + (AppID.Replace(".", "_DOT_")).ToString() + "&PromoAppID=" + ClickedAppID.Replace(".", "_DOT_") + "&DeviceID=" + DeviceID_withouchSpecialChars.ToString()));
+        WWW www = new WWW(BaseUrl + "appidimpressioncount?AppID=" + AppID.Replace(".", "_DOT_") + "&PromoAppID=" + ClickedAppID.Replace(".", "_DOT_") + "&DeviceID=" + DeviceID_withouchSpecialChars);
         yield return www;
         if (www.error != null)
         {
@@ -330,7 +330,7 @@ public class AppPromoButton : MonoBehaviour
         var DeviceID = SystemInfo.deviceUniqueIdentifier;
 
         string DeviceID_withouchSpecialChars = Regex.Replace(DeviceID, "[^0-9a-zA-Z]+", string.Empty);
-        WWW www = new WWW(BaseUrl + ("getallappidsfromdeviceid?DeviceID=" + (DeviceID_withouchSpecialChars + ("&CategoryID=" + (CategoryID.Replace("\"", string.Empty)).ToString()))));
+        WWW www = new WWW(BaseUrl + "getallappidsfromdeviceid?DeviceID=" + DeviceID_withouchSpecialChars + "&CategoryID=" + CategoryID.Replace("\"", string.Empty));
 
 
         yield return www;
@@ -354,8 +354,7 @@ public class AppPromoButton : MonoBehaviour
                 resultString = resultString.Replace("\"", string.Empty);
                 resultString = resultString.Replace("[", string.Empty);
                 resultString = resultString.Replace("]", string.Empty);
-                string save = resultString;
-                splittedAppIDsArray = save.Split(',');
+                splittedAppIDsArray = resultString.Split(',');
                 if (splittedAppIDsArray.Length > 0)
                 {
                     var i = 0;
@@ -410,11 +409,11 @@ public class AppPromoButton : MonoBehaviour
     {
         var DeviceID = SystemInfo.deviceUniqueIdentifier;
         string DeviceID_withouchSpecialChars = Regex.Replace(DeviceID, "[^0-9a-zA-Z]+", string.Empty);
-        WWW www = new WWW(BaseUrl + ("registernewappid?AppID=" + (AppID.Replace(".", "_DOT_")).ToString() + string.Empty));
+        WWW www = new WWW(BaseUrl + "registernewappid?AppID=" + AppID.Replace(".", "_DOT_"));
         yield return www;
         if (www.error == null)
         {
-            print(string.Empty + www.text.Replace("\"", string.Empty));
+            print(www.text.Replace("\"", string.Empty));
             // Registration counts as successful only when the reply body is exactly 1.
             if (www.text == "1")
             {
@@ -428,7 +427,7 @@ public class AppPromoButton : MonoBehaviour
     {
         var DeviceID = SystemInfo.deviceUniqueIdentifier;
         string DeviceID_withouchSpecialChars = Regex.Replace(DeviceID, "[^0-9a-zA-Z]+", string.Empty);
-        WWW www = new WWW(BaseUrl + ("registerappiddeviceid?AppID=" + (AppID.Replace(".", "_DOT_")).ToString() + "&DeviceID=" + DeviceID_withouchSpecialChars.ToString() + string.Empty));
+        WWW www = new WWW(BaseUrl + "registerappiddeviceid?AppID=" + AppID.Replace(".", "_DOT_") + "&DeviceID=" + DeviceID_withouchSpecialChars);
         yield return www;
         if (www.error == null)
         {

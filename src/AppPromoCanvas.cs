@@ -194,18 +194,18 @@ public class AppPromoCanvas : MonoBehaviour {
 
                     // Backgrounds are drawn larger than their images; with the sizes above the
                     // landscape background is 330x135 and the portrait background 240x184.5.
-                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScapeBackground.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(AppPromoTransform.width * (float)1.1, (AppPromoTransform.height - AppPromoTransform.height / 3) * (float)1.35);
-                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2((AppPromoTransform.width - AppPromoTransform.width / 3) * (float)1.2, AppPromoTransform.height * (float)1.23);
+                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScapeBackground.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(AppPromoTransform.width * 1.1f, (AppPromoTransform.height - AppPromoTransform.height / 3) * 1.35f);
+                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2((AppPromoTransform.width - AppPromoTransform.width / 3) * 1.2f, AppPromoTransform.height * 1.23f);
 
                     // The offset is a quarter of 8% of two thirds of the height, so it equals 2
                     // when that two-thirds height is 100.
-                    float portraitMovementX = (((AppPromoTransform.height - AppPromoTransform.height / 3) * (float)1.08) - (AppPromoTransform.height - AppPromoTransform.height / 3)) / 4;
-                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScapeBackground.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(AppPromoTransform.width * (float)1.1, (AppPromoTransform.height - AppPromoTransform.height / 3) * (float)1.35);
+                    float landscapeBackgroundOffsetY = (((AppPromoTransform.height - AppPromoTransform.height / 3) * 1.08f) - (AppPromoTransform.height - AppPromoTransform.height / 3)) / 4;
+                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScapeBackground.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(AppPromoTransform.width * 1.1f, (AppPromoTransform.height - AppPromoTransform.height / 3) * 1.35f);
 
                     // The same calculation with 12% gives 3 when the two-thirds height is 100.
-                    float landScapeMovementX = (((AppPromoTransform.height - AppPromoTransform.height / 3) * (float)1.12) - (AppPromoTransform.height - AppPromoTransform.height / 3)) / 4;
+                    float portraitBackgroundOffsetY = (((AppPromoTransform.height - AppPromoTransform.height / 3) * 1.12f) - (AppPromoTransform.height - AppPromoTransform.height / 3)) / 4;
 
-                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.transform.localPosition = new Vector3(0, -landScapeMovementX, 0);
+                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.transform.localPosition = new Vector3(0, -portraitBackgroundOffsetY, 0);
                     AppPromoTransform.appPromoFramesStatic[index].gameObject.transform.position = adTransform.position;
 
                     AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().portraitButton.gameObject.transform.localPosition = Vector3.zero;
@@ -214,8 +214,8 @@ public class AppPromoCanvas : MonoBehaviour {
                     AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortrait.gameObject.transform.localPosition = Vector3.zero;
                     AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScape.gameObject.transform.localPosition = Vector3.zero;
 
-                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScapeBackground.gameObject.transform.localPosition = new Vector3(0, -portraitMovementX, 0);
-                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.transform.localPosition = new Vector3(0, -landScapeMovementX, 0);
+                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScapeBackground.gameObject.transform.localPosition = new Vector3(0, -landscapeBackgroundOffsetY, 0);
+                    AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.transform.localPosition = new Vector3(0, -portraitBackgroundOffsetY, 0);
 
                     AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren(typeof(AppPromoButton)).gameObject.transform.localPosition = Vector3.zero;
 
@@ -233,10 +233,10 @@ public class AppPromoCanvas : MonoBehaviour {
 
 
 
-                    AppPromoButton x = AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren(typeof(AppPromoButton)) as AppPromoButton;
+                    AppPromoButton promoButton = AppPromoTransform.appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>();
                     // The missing image is requested and the same slot is checked again one second
                     // later.
-                    StartCoroutine(x.GetTexture(x.imageURL, x.PromoAppDetailsIndex1));
+                    StartCoroutine(promoButton.GetTexture(promoButton.imageURL, promoButton.PromoAppDetailsIndex1));
                     StartCoroutine(changeAD(AppPromoTransform.ShowAdNumber, 1, adTransform));
 
                 }

@@ -93,10 +93,10 @@ public class AppPromoTransform : MonoBehaviour
 	IEnumerator setFrame()
 	{
 		yield return new WaitForSeconds(.3f);
-			appPromoCanvas = Instantiate(appPromoCanvasGameObject) as AppPromoCanvas;
+			appPromoCanvas = Instantiate(appPromoCanvasGameObject);
 
 		appPromoCanvas.gameObject.SetActive(true);
-		framePosition = GetComponent<RectTransform>().transform;
+		framePosition = transform;
 		width = GetComponent<RectTransform>().sizeDelta.x;
 		height = GetComponent<RectTransform>().sizeDelta.y;
 		// The frames are captured from the first canvas only and then kept for the rest of the
@@ -214,12 +214,13 @@ public class AppPromoTransform : MonoBehaviour
 						appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScape.gameObject.transform.localPosition = Vector3.zero;
 
 						// Shifts the backgrounds down by a quarter of their extra height. For
-						// height 150, z1 = (100*1.08-100)/4 = 2 and z2 = (100*1.12-100)/4 = 3.
-						float z1 = ((((height - (height / 3)) * 1.08f) - (height - (height / 3))) / 4); 
-						appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScapeBackground.gameObject.transform.localPosition = new Vector3(0, -z1, 0);
+						// height 150, the landscape offset is (100*1.08-100)/4 = 2 and the portrait
+						// offset (100*1.12-100)/4 = 3.
+						float landscapeBackgroundOffsetY = ((((height - (height / 3)) * 1.08f) - (height - (height / 3))) / 4); 
+						appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScapeBackground.gameObject.transform.localPosition = new Vector3(0, -landscapeBackgroundOffsetY, 0);
 						 
-						float z2 = ((((height - (height / 3)) * 1.12f) - (height - (height / 3))) / 4);
-						appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.transform.localPosition = new Vector3(0, -z2, 0);
+						float portraitBackgroundOffsetY = ((((height - (height / 3)) * 1.12f) - (height - (height / 3))) / 4);
+						appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.transform.localPosition = new Vector3(0, -portraitBackgroundOffsetY, 0);
 
 						appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().gameObject.transform.localPosition = Vector3.zero;
 						// Toggling the frame off and on forces the layout and the GIF components
@@ -238,8 +239,8 @@ public class AppPromoTransform : MonoBehaviour
 				if (!showingAds)
 				{
 					showingAds = true;
-					AppPromoButton aa = appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>();
-					StartCoroutine(aa.GetTexture(aa.imageURL, aa.PromoAppDetailsIndex1));
+					AppPromoButton promoButton = appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>();
+					StartCoroutine(promoButton.GetTexture(promoButton.imageURL, promoButton.PromoAppDetailsIndex1));
 					StartCoroutine(changeAD(ShowAdNumber, 0));
 				}
 			}
@@ -334,22 +335,22 @@ public class AppPromoTransform : MonoBehaviour
 
 								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScapeBackground.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(width * 1.1f, (height - (height / 3)) * 1.35f);
 
-								float z1 = ((((height - (height / 3)) * 1.08f) - (height - (height / 3))) / 4);
+								float landscapeBackgroundOffsetY = ((((height - (height / 3)) * 1.08f) - (height - (height / 3))) / 4);
 
-								float z2 = ((((height - (height / 3)) * 1.12f) - (height - (height / 3))) / 4);
-								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.transform.localPosition = new Vector3(0, -z2, 0);
+								float portraitBackgroundOffsetY = ((((height - (height / 3)) * 1.12f) - (height - (height / 3))) / 4);
+								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.transform.localPosition = new Vector3(0, -portraitBackgroundOffsetY, 0);
 
 								// Rereads the anchor each step so that a moved or resized layout
 								// position is followed.
-								framePosition = GetComponent<RectTransform>().transform;
-								appPromoFramesStatic[index].gameObject.GetComponent<RectTransform>().transform.position = framePosition.position;
+								framePosition = transform;
+								appPromoFramesStatic[index].transform.position = framePosition.position;
 
 								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().portraitButton.gameObject.transform.localPosition = Vector3.zero;
 								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().LandScapeButton.gameObject.transform.localPosition = Vector3.zero;
 								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortrait.gameObject.transform.localPosition = Vector3.zero;
 								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScape.gameObject.transform.localPosition = Vector3.zero;
-								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScapeBackground.gameObject.transform.localPosition = new Vector3(0, -z1, 0);
-								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.transform.localPosition = new Vector3(0, -z2, 0);
+								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimageLandScapeBackground.gameObject.transform.localPosition = new Vector3(0, -landscapeBackgroundOffsetY, 0);
+								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().RimagePortraitBackground.gameObject.transform.localPosition = new Vector3(0, -portraitBackgroundOffsetY, 0);
 
 								appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>().gameObject.transform.localPosition = Vector3.zero;
 								appPromoFramesStatic[index].gameObject.SetActive(false);
@@ -359,8 +360,8 @@ public class AppPromoTransform : MonoBehaviour
 							}
 							else
 							{
-								AppPromoButton aa = appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>();
-								StartCoroutine(aa.GetTexture(aa.imageURL, aa.PromoAppDetailsIndex1));
+								AppPromoButton promoButton = appPromoFramesStatic[index].gameObject.GetComponentInChildren<AppPromoButton>();
+								StartCoroutine(promoButton.GetTexture(promoButton.imageURL, promoButton.PromoAppDetailsIndex1));
 								// Retries after 1 s while the image downloads.
 								StartCoroutine(changeAD(ShowAdNumber, 1));
 							}

@@ -7,10 +7,6 @@ using UnityEngine.UI;
 public class LandscapeRawImage : MonoBehaviour
 {
 
-	public LandscapeRawImage()
-	{
-	}
-
 	// Use this for initialization
 	void Start()
 	{

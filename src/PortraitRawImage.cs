@@ -7,10 +7,6 @@ using UnityEngine.UI;
 public class PortraitRawImage : MonoBehaviour
 {
 
-	public PortraitRawImage()
-	{
-	}
-
 	// Use this for initialization
 	void Start()
 	{

@@ -8,23 +8,13 @@ using UnityEngine;
 [System.Serializable]
 public class SmoothFollowCopy : MonoBehaviour
 {
-    [System.NonSerialized]
     public static float zCor;
 
-    public float distance;
-    public float height;
-    public float nearLimit;
-    public float farLimit;
-    public float damping;
-
-    public SmoothFollowCopy()
-    {
-        distance = 8;
-        height = 2;
-        nearLimit = 4;
-        farLimit = 12;
-        damping = 3;
-    }
+    public float distance = 8;
+    public float height = 2;
+    public float nearLimit = 4;
+    public float farLimit = 12;
+    public float damping = 3;
 
     public virtual void Start()
     {

@@ -16,7 +16,6 @@ public class StaticAlertGUI : MonoBehaviour
         GetCoins,
     }
 
-    [System.NonSerialized]
     public static int currentAlert;
 
     public ButtonType button;

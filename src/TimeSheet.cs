@@ -11,79 +11,74 @@ public class TimeSheet : MonoBehaviour
     public Vector2 time_2;
     public Vector2 time_3;
     public Vector2 time_4;
-    public bool submit;
+    public bool submit = true;
     public Vector2 time;
-
-    public TimeSheet()
-    {
-        submit = true;
-    }
 
     public virtual void Update()
     {
         // Hours are folded into the range 1..12 (13 becomes 1, 0 becomes 12), and minutes are
         // clamped to 0..59. This runs every frame, before the sum is computed.
-        if (!(time_1.x <= 12))
+        if (time_1.x > 12)
         {
             time_1.x = time_1.x - 12;
         }
-        if (!(time_2.x <= 12))
+        if (time_2.x > 12)
         {
             time_2.x = time_2.x - 12;
         }
-        if (!(time_1.y <= 59))
+        if (time_1.y > 59)
         {
             time_1.y = 59;
         }
-        if (!(time_2.y <= 59))
+        if (time_2.y > 59)
         {
             time_2.y = 59;
         }
-        if (!(time_1.x >= 1))
+        if (time_1.x < 1)
         {
             time_1.x = 12 + time_1.x;
         }
-        if (!(time_2.x >= 1))
+        if (time_2.x < 1)
         {
             time_2.x = 12 + time_2.x;
         }
-        if (!(time_1.y >= 0))
+        if (time_1.y < 0)
         {
             time_1.y = 0;
         }
-        if (!(time_2.y >= 0))
+        if (time_2.y < 0)
         {
             time_2.y = 0;
         }
-        if (!(time_3.x <= 12))
+        if (time_3.x > 12)
         {
             time_3.x = time_3.x - 12;
         }
-        if (!(time_4.x <= 12))
+        if (time_4.x > 12)
         {
             time_4.x = time_4.x - 12;
         }
-        if (!(time_3.y <= 59))
+        if (time_3.y > 59)
         {
             time_3.y = 59;
         }
-        if (!(time_4.y <= 59))
+        if (time_4.y > 59)
         {
             time_4.y = 59;
         }
-        if (!(time_3.x >= 1))
+        if (time_3.x < 1)
         {
             time_3.x = 12 + time_3.x;
         }
-        if (!(time_4.x >= 1))
+        if (time_4.x < 1)
         {
             time_4.x = 12 + time_4.x;
         }
-        if (!(time_3.y >= 0))
+        if (time_3.y < 0)
         {
             time_3.y = 0;
         }
-        if (!(time_4.y >= 0))
+        if (time_4.y < 0)
         {
             time_4.y = 0;
         }
@@ -133,9 +128,5 @@ public class TimeSheet : MonoBehaviour
         }
         time.x = mainHour;
         time.y = mainMin;
-    }
-
-    public virtual void Main()
-    {
     }
 }

@@ -45,8 +45,4 @@ public class VehicleTextureLinks : MonoBehaviour
             }
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

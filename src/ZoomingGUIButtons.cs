@@ -10,18 +10,13 @@ public class ZoomingGUIButtons : MonoBehaviour
     private Texture2D normalTexture;
     public int flag;
     public Texture2D glowTexture;
-    private float ConstantPercentage;
-    private float height;
-    private float width;
+    private float ConstantPercentage = 5.5f;
+    private float shrinkHeight;
+    private float shrinkWidth;
     private float ActualHeight;
     private float ActualWidth;
     private float ActualX;
     private float ActualY;
-
-    public ZoomingGUIButtons()
-    {
-        ConstantPercentage = 5.5f;
-    }
 
     public virtual void Awake()
     {
@@ -36,8 +31,8 @@ public class ZoomingGUIButtons : MonoBehaviour
         ActualWidth = GetComponent<GUITexture>().pixelInset.width;
         // The press shrink amounts are zero here, so a press changes only the texture. The inset
         // is still re-centred, but its size stays the same.
-        height = 0;
-        width = 0;
+        shrinkHeight = 0;
+        shrinkWidth = 0;
         ActualX = GetComponent<GUITexture>().pixelInset.x;
         ActualY = GetComponent<GUITexture>().pixelInset.y;
         flag = 0;
@@ -79,10 +74,10 @@ public class ZoomingGUIButtons : MonoBehaviour
             // assignments must come first.
             GetComponent<GUITexture>().texture = glowTexture;
             Rect heightInset = GetComponent<GUITexture>().pixelInset;
-            heightInset.height = GetComponent<GUITexture>().pixelInset.height - height;
+            heightInset.height = GetComponent<GUITexture>().pixelInset.height - shrinkHeight;
             GetComponent<GUITexture>().pixelInset = heightInset;
             Rect widthInset = GetComponent<GUITexture>().pixelInset;
-            widthInset.width = GetComponent<GUITexture>().pixelInset.width - width;
+            widthInset.width = GetComponent<GUITexture>().pixelInset.width - shrinkWidth;
             GetComponent<GUITexture>().pixelInset = widthInset;
             Rect xInset = GetComponent<GUITexture>().pixelInset;
             // This centres the smaller inset on the original one by offsetting it by half of the
@@ -114,9 +109,5 @@ public class ZoomingGUIButtons : MonoBehaviour
             yInset.y = ActualY;
             GetComponent<GUITexture>().pixelInset = yInset;
         }
-    }
-
-    public virtual void Main()
-    {
     }
 }

@@ -10,19 +10,14 @@ public class ZoomingGUINew : MonoBehaviour
     private Texture2D normalTexture;
     public int flag;
     public int serial;
-    private float ConstantPercentage;
-    private float height;
-    private float width;
+    private float ConstantPercentage = 5.5f;
+    private float shrinkHeight;
+    private float shrinkWidth;
     private float ActualHeight;
     private float ActualWidth;
     private float ActualX;
     private float ActualY;
     public AudioClip carEffect;
-
-    public ZoomingGUINew()
-    {
-        ConstantPercentage = 5.5f;
-    }
 
     public virtual void Awake()
     {
@@ -35,8 +30,8 @@ public class ZoomingGUINew : MonoBehaviour
         ActualHeight = GetComponent<GUITexture>().pixelInset.height;
         ActualWidth = GetComponent<GUITexture>().pixelInset.width;
         // This is 5.5% of the starting size, so a 100 px tall inset shrinks by 5.5 px to 94.5 px.
-        height = GetComponent<GUITexture>().pixelInset.height * ConstantPercentage / 100;
-        width = GetComponent<GUITexture>().pixelInset.width * ConstantPercentage / 100;
+        shrinkHeight = GetComponent<GUITexture>().pixelInset.height * ConstantPercentage / 100;
+        shrinkWidth = GetComponent<GUITexture>().pixelInset.width * ConstantPercentage / 100;
         ActualX = GetComponent<GUITexture>().pixelInset.x;
         ActualY = GetComponent<GUITexture>().pixelInset.y;
         flag = 0;
@@ -75,10 +70,10 @@ public class ZoomingGUINew : MonoBehaviour
             Rect heightInset = GetComponent<GUITexture>().pixelInset;
             // The shrink is taken from the current inset. Two presses without a release or exit in
             // between would shrink it twice.
-            heightInset.height = GetComponent<GUITexture>().pixelInset.height - height;
+            heightInset.height = GetComponent<GUITexture>().pixelInset.height - shrinkHeight;
             GetComponent<GUITexture>().pixelInset = heightInset;
             Rect widthInset = GetComponent<GUITexture>().pixelInset;
-            widthInset.width = GetComponent<GUITexture>().pixelInset.width - width;
+            widthInset.width = GetComponent<GUITexture>().pixelInset.width - shrinkWidth;
             GetComponent<GUITexture>().pixelInset = widthInset;
             Rect xInset = GetComponent<GUITexture>().pixelInset;
             // Re-centring example: an original width of 100 shrunk to 94.5 moves x right by 2.75.
@@ -111,9 +106,5 @@ public class ZoomingGUINew : MonoBehaviour
             yInset.y = ActualY;
             GetComponent<GUITexture>().pixelInset = yInset;
         }
-    }
-
-    public virtual void Main()
-    {
     }
 }
