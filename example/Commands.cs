@@ -1,4 +1,4 @@
-// The start's typed commands (GAPS.md §5): each one drives the frame loop and answers with what changed.
+// The start's typed commands: each one drives the frame loop and answers with what changed.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -7,11 +7,11 @@ namespace Example
 {
 	public static class MenuScenes
 	{
-		/// <summary>MainMenu's inspector options (job 1); tests may change them before loading the menu.</summary>
+		/// <summary>MainMenu's inspector options; tests may change them before loading the menu.</summary>
 		public static bool deletePrefs, unlockAllCars, unlockAllLevels;
 		public static bool inAppsEnabled = true;
 
-		/// <summary>The promo anchor's inspector values (job 15).</summary>
+		/// <summary>The promo anchor's inspector values.</summary>
 		public const string PromoAppID = "com.example.racing";
 
 		public const int Levels = 8;
@@ -50,11 +50,11 @@ namespace Example
 			Kit.UiButton("CopPursuit", root, 0, -80, "Cop Pursuit", events.PlayHP);
 			Kit.UiButton("SmashAndCrash", root, 0, -160, "Smash & Crash", events.PlaySmashAndCrash);
 
-			// Back to the first scene (job 19).
+			// Back to the first scene.
 			ChangeScene change = Kit.Obj("ChangeScene", root).AddComponent<ChangeScene>();
 			Kit.UiButton("Home", root, -420, -330, "Home", change.nextScene);
 
-			// The cross-promotion anchor and the promo canvas it instantiates (job 15).
+			// The cross-promotion anchor and the promo canvas it instantiates.
 			AppPromoTransform promo = Kit.Box("PromoAnchor", root, 330, -290, 300, 150).AddComponent<AppPromoTransform>();
 			promo.appPromoCanvasGameObject = Kit.PromoCanvas(prefabs.transform);
 			promo.isAndroid = true;
@@ -63,7 +63,7 @@ namespace Example
 			promo.delayBetweenAdSeconds = 0;
 			promo.DeletePrefs = false;
 
-			// The internet check (job 16) and the time sheet (job 17), set and read with the start's set and show.
+			// The internet check and the time sheet, set and read with the start's set and show.
 			Kit.Obj("CheckInternet", root).AddComponent<CheckInternet>();
 			Kit.Obj("TimeSheet", root).AddComponent<TimeSheet>();
 

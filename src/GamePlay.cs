@@ -268,8 +268,7 @@ public class GamePlay : MonoBehaviour {
 		// when the remainder is more than half a cycle. Example: with 4 prefabs of length 100, one
 		// cycle is 400; a track length of 1300 leaves a remainder of 100, so the lap is 1200,
 		// while 1400 leaves 200, which is not more than 200, so the lap is also 1200.
-		int trackL = singlePathLength * (MapManager.agent.trackLength / singlePathLength + (remainPath > singlePathLength / 2 ? 1 : 0));
-		lapLength = trackL;
+		lapLength = singlePathLength * (MapManager.agent.trackLength / singlePathLength + (remainPath > singlePathLength / 2 ? 1 : 0));
 		nextLapEnd = lapLength;
 		// Centres the first piece so that its near edge lines up with the lap arch.
 		road_111.position = new Vector3 (0, 0, lapArch.position.z + road_111.GetComponent<Collider> ().bounds.size.z / 2f);

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 14: the ads that a race asks JCBridge for.</summary>
+	/// <summary>The ads that a race asks JCBridge for.</summary>
 	public class AdsTests
 	{
 		static int Crashes() => Debug.logs.FindAll(l => l == "CrashedAlert").Count;

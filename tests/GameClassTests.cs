@@ -1,4 +1,4 @@
-// Tests of the rules carried by the game's new classes (GAPS.md §4), driven through the scenes that hold them.
+// Tests of the rules carried by the game's classes, driven through the scenes that hold them.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

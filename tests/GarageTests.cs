@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 12: the garage (VehicleDisplayRotation and its GUITexture buttons) in the Shop scene.</summary>
+	/// <summary>The garage (VehicleDisplayRotation and its GUITexture buttons) in the Shop scene.</summary>
 	public class GarageTests
 	{
 		/// <summary>Opens the garage once (the first visit writes the defaults), saves the coins and one pref, and opens it again.</summary>

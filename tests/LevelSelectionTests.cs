@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 3: the level strip (LevelsManager, ButtonResponderLevels, ButtonResponder 2).</summary>
+	/// <summary>The level strip (LevelsManager, ButtonResponderLevels, ButtonResponder 2).</summary>
 	public class LevelSelectionTests
 	{
 		static float StripX => ((RectTransform)LevelsManager.agent.transform).anchoredPosition.x;

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 1, 2 and 19: the main menu, the mode choice and the way back to the first scene.</summary>
+	/// <summary>The main menu, the mode choice and the way back to the first scene.</summary>
 	public class MenuTests
 	{
 		static AudioSource Music => SoundBase.Instance.GetComponent<AudioSource>();

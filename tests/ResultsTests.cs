@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 11: the results screen (RaceCompletedStats, ButtonResponder 1/2/3) and what it saves.</summary>
+	/// <summary>The results screen (RaceCompletedStats, ButtonResponder 1/2/3) and what it saves.</summary>
 	public class ResultsTests
 	{
 		static string Text(string name) => Harness.Find(name).GetComponent<Text>().text;

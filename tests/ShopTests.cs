@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 13: coin packs, remove ads and restore through JCBridge and the store stand-in.</summary>
+	/// <summary>Coin packs, remove ads and restore through JCBridge and the store stand-in.</summary>
 	public class ShopTests
 	{
 		static bool Active(string name) => Harness.Find(name).activeSelf;
